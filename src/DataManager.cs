@@ -200,6 +200,7 @@ public class DataManager : Manager
 
     public void ResetData()
     {
+        m_data.SetDefault();
     }
 
     /// <summary>

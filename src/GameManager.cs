@@ -1200,7 +1200,7 @@ public class GameManager : Manager
     // is in progress, so direction changes always play a flip.
     if ( leftDir == Analogstick.RotationDirection.CLOCKWISE )
     {
-      if ( HamsterManager.Instance.Left.CurrState == Hamster.AnimState.Idle )
+      if ( HamsterManager.Instance.Left.CurrState == Hamster.AnimState.IdleLeft || HamsterManager.Instance.Left.CurrState == Hamster.AnimState.IdleRight )
       {
         HamsterManager.Instance.Left.Flip();
       }
@@ -1227,7 +1227,7 @@ public class GameManager : Manager
 
     if ( rightDir == Analogstick.RotationDirection.CLOCKWISE )
     {
-      if ( HamsterManager.Instance.Right.CurrState == Hamster.AnimState.Idle )
+      if ( HamsterManager.Instance.Right.CurrState == Hamster.AnimState.IdleLeft || HamsterManager.Instance.Right.CurrState == Hamster.AnimState.IdleRight )
       {
         HamsterManager.Instance.Right.Flip();
       }

@@ -219,7 +219,8 @@ public class Main : Manager
 
     void _CreateBackground()
     {
-
+        GameObject wheels = Instantiate(ResourceManager.GetPrefab(PrefabID.GameWheel)) as GameObject;
+        wheels.name = WHEEL_OBJ_PATH;
     }
 
     void _CreateSceneManager()

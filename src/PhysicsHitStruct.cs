@@ -11,7 +11,7 @@ public struct PhysicsHitStruct
     public Vector3[] hitPoints;
     public int type;
 
-    public PhysicsHitStruct(Transform hit, Vector3 hitPoint, Vector3 dir, Vector3[] hitPoints, int type)
+    public PhysicsHitStruct(Transform hit, Vector3 hitPoint, Vector3 dir, Vector3[] hitPoints = null, int type = 0)
     {
         this.hitTransform = hit;
         this.hitPoint = hitPoint;

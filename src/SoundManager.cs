@@ -100,7 +100,7 @@ public class SoundManager : Manager
 	/// <returns>The loop sound.</returns>
 	/// <param name="soundName">Sound name.</param>
 	/// <param name="timeToStart">Time to start.</param>
-	public InGameSoundObject PlayLoopSound(GameSoundName soundName, float timeToStart)
+	public InGameSoundObject PlayLoopSound(GameSoundName soundName, float timeToStart = 0)
 	{
 		SoundFile soundFile = SoundNameToSoundID(soundName);
 		
@@ -120,7 +120,7 @@ public class SoundManager : Manager
 	/// <returns>The sound once.</returns>
 	/// <param name="soundName">Sound name.</param>
 	/// <param name="timeToStart">Time to start.</param>
-	public InGameSoundObject PlaySoundOnce(GameSoundName soundName, float timeToStart)
+	public InGameSoundObject PlaySoundOnce(GameSoundName soundName, float timeToStart = 0)
 	{
 		SoundFile soundFile = SoundNameToSoundID(soundName);
 		
@@ -139,7 +139,7 @@ public class SoundManager : Manager
 	/// <returns>The BGM.</returns>
 	/// <param name="soundName">Sound name.</param>
 	/// <param name="timeToStart">Time to start.</param>
-	public GameObject PlayBGM(GameSoundName soundName, float timeToStart, bool isLooping)
+	public GameObject PlayBGM(GameSoundName soundName, float timeToStart = 0, bool isLooping = true)
 	{
 		if (m_firstBGMPlay) {
 			m_prevBGM = soundName;
