@@ -177,6 +177,20 @@ namespace UnityEngine
             return null;
         }
 
+        /// <summary>Every component of type T on this object; adds nothing.</summary>
+        public T[] GetComponents<T>() where T : Component
+        {
+            List<T> found = new List<T>();
+            foreach (Component component in m_components)
+            {
+                if (component is T && !component.m_destroyed)
+                {
+                    found.Add((T)component);
+                }
+            }
+            return found.ToArray();
+        }
+
         /// <summary>The components of type T on this object and its active descendants.</summary>
         public T[] GetComponentsInChildren<T>() where T : Component
         {
