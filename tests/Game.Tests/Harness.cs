@@ -54,6 +54,45 @@ public sealed class Harness : IDisposable
         return GameObject.Find(name);
     }
 
+    public void Tap(string name)
+    {
+        Assert.True(Player.Tap(name), "no active " + name);
+    }
+
+    /// <summary>
+    /// Fingers 0 and 1 go round the two sticks, a quarter turn every 5 frames, clockwise or not.
+    /// </summary>
+    public void Spin(bool leftClockwise, bool rightClockwise, int quarterTurns)
+    {
+        AnalogSticksManager.AnalogStickSettings sticks = AnalogSticksManager.Instance.GetSettings();
+        for (int i = 0; i < quarterTurns; ++i)
+        {
+            Vector2 left = sticks.leftOldPosition + _Quadrant(leftClockwise, i);
+            Vector2 right = sticks.rightOldPosition + _Quadrant(rightClockwise, i);
+            if (i == 0)
+            {
+                Player.Down(0, left.x, left.y);
+                Player.Down(1, right.x, right.y);
+            }
+            Player.Move(0, left.x, left.y);
+            Player.Move(1, right.x, right.y);
+            Player.Frames(5);
+        }
+    }
+
+    public void Release()
+    {
+        Player.Up(0);
+        Player.Up(1);
+        Player.Frames(2);
+    }
+
+    private static Vector2 _Quadrant(bool clockwise, int step)
+    {
+        Vector2[] order = { new Vector2(30, 30), new Vector2(30, -30), new Vector2(-30, -30), new Vector2(-30, 30) };
+        return clockwise ? order[step % 4] : order[(4 - step % 4) % 4];
+    }
+
     public void Dispose()
     {
         World.Out = Console.Out;
