@@ -49,6 +49,20 @@ public sealed class Harness : IDisposable
         Player.Frames(FRAMES_TO_TITLE);
     }
 
+    public void OpenSettings()
+    {
+        ToTitle();
+        Tap("title_settings");
+        Player.Frames(150);
+        Assert.IsType<SettingsScene>(SceneManager.Instance.CurrentScene);
+    }
+
+    public void AssertAt(float screenX, float screenY, string name)
+    {
+        Vector3 expected = new Vector3(screenX * Screen.width - Screen.width / 2, screenY * Screen.height - Screen.height / 2, 0);
+        Assert.True(Vector3.Distance(expected, Find(name).transform.position) < 0.01f, name + " at " + Find(name).transform.position);
+    }
+
     public GameObject Find(string name)
     {
         return GameObject.Find(name);

@@ -3,20 +3,6 @@ using Xunit;
 
 public class SettingsTests
 {
-    private static void _OpenSettings(Harness harness)
-    {
-        harness.ToTitle();
-        harness.Tap("title_settings");
-        harness.Player.Frames(150);
-        Assert.IsType<SettingsScene>(SceneManager.Instance.CurrentScene);
-    }
-
-    private static void _AssertAt(float screenX, float screenY, string name, Harness harness)
-    {
-        Vector3 expected = new Vector3(screenX * Screen.width - Screen.width / 2, screenY * Screen.height - Screen.height / 2, 0);
-        Assert.True(Vector3.Distance(expected, harness.Find(name).transform.position) < 0.01f, name + " at " + harness.Find(name).transform.position);
-    }
-
     private static string _Sprite(Harness harness, string name)
     {
         return harness.Find(name).GetComponent<SpriteRenderer>().sprite.name;
@@ -27,19 +13,19 @@ public class SettingsTests
     {
         using (Harness harness = new Harness())
         {
-            _OpenSettings(harness);
+            harness.OpenSettings();
 
             Assert.Null(harness.Find("TitleScene(Clone)"));
             Assert.Null(harness.Find("title_settings"));
             Assert.Equal(new Vector3(-985.6f, 0, 0), CurtainManager.Instance.LeftCurtain.transform.position);
-            _AssertAt(0.4f, 0.525f, "BGMButton", harness);
-            _AssertAt(0.6f, 0.525f, "SFXButton", harness);
-            _AssertAt(0.4f, 0.3f, "CalibrateButton", harness);
-            _AssertAt(0.6f, 0.3f, "CreditsButton", harness);
-            _AssertAt(0.9f, 0.775f, "BackButton", harness);
-            _AssertAt(0.5f, 0.75f, "Options", harness);
-            _AssertAt(0.41f, 0.1f, "EULA", harness);
-            _AssertAt(0.525f, 0.1f, "PP", harness);
+            harness.AssertAt(0.4f, 0.525f, "BGMButton");
+            harness.AssertAt(0.6f, 0.525f, "SFXButton");
+            harness.AssertAt(0.4f, 0.3f, "CalibrateButton");
+            harness.AssertAt(0.6f, 0.3f, "CreditsButton");
+            harness.AssertAt(0.9f, 0.775f, "BackButton");
+            harness.AssertAt(0.5f, 0.75f, "Options");
+            harness.AssertAt(0.41f, 0.1f, "EULA");
+            harness.AssertAt(0.525f, 0.1f, "PP");
 
             harness.Tap("BackButton");
             harness.Player.Frames(100);
@@ -61,7 +47,7 @@ public class SettingsTests
     {
         using (Harness harness = new Harness())
         {
-            _OpenSettings(harness);
+            harness.OpenSettings();
             harness.Tap("BGMButton");
             harness.Player.Frames(10);
             harness.Tap("SFXButton");
@@ -82,7 +68,7 @@ public class SettingsTests
             harness.Player.Frames(10);
 
             harness.Relaunch();
-            _OpenSettings(harness);
+            harness.OpenSettings();
             Assert.False(harness.Find("bg001(Clone)").GetComponent<AudioSource>().isPlaying);
             Assert.Equal(0f, harness.Find("bg001(Clone)").GetComponent<AudioSource>().volume);
             Assert.Equal("options_button_bgm_off", _Sprite(harness, "BGMButton"));
@@ -95,7 +81,7 @@ public class SettingsTests
     {
         using (Harness harness = new Harness())
         {
-            _OpenSettings(harness);
+            harness.OpenSettings();
             harness.Tap("EULA");
             harness.Tap("PP");
             harness.Player.Frames(10);
@@ -114,7 +100,7 @@ public class SettingsTests
     {
         using (Harness harness = new Harness())
         {
-            _OpenSettings(harness);
+            harness.OpenSettings();
             harness.Tap("CreditsButton");
             harness.Player.Frames(70);
             Assert.IsType<CreditsScene>(SceneManager.Instance.CurrentScene);
