@@ -282,32 +282,32 @@ public class PhysicsLib
 	
 	public static PhysicsHitStruct PredictiveMultiRayCast (Collider source, Vector3 startPoint, Vector3 endPoint, Vector3 [] miscPoints)
 	{
-		return new PhysicsHitStruct ();
+		return _MultiRayCast (startPoint, endPoint, miscPoints, (start, end) => PredictiveRayCast (source, start, end, Vector3.zero));
 	}
 	
 	public static PhysicsHitStruct PredictiveMultiRayCast (Collider source, Vector3 startPoint, Vector3 endPoint,Vector3 [] miscPoints, string name)
 	{
-		return new PhysicsHitStruct ();
+		return _MultiRayCast (startPoint, endPoint, miscPoints, (start, end) => PredictiveRayCast (source, start, end, name, Vector3.zero));
 	}
 	
 	public static PhysicsHitStruct PredictiveMultiRayCast (Collider source, Vector3 startPoint, Vector3 endPoint,Vector3 [] miscPoints, int layer, string tag)
 	{
-		return new PhysicsHitStruct ();
+		return _MultiRayCast (startPoint, endPoint, miscPoints, (start, end) => PredictiveRayCast (source, start, end, layer, tag, Vector3.zero));
 	}
 	
 	public static PhysicsHitStruct PredictiveMultiRayCast <T> (Collider source, Vector3 startPoint, Vector3 endPoint,Vector3 [] miscPoints)
 	{
-		return new PhysicsHitStruct ();
+		return _MultiRayCast (startPoint, endPoint, miscPoints, (start, end) => PredictiveRayCast <T> (source, start, end, Vector3.zero));
 	}
 	
 	public static PhysicsHitStruct PredictiveMultiRayCast <T> (Collider source, Vector3 startPoint, Vector3 endPoint,Vector3 [] miscPoints, string name)
 	{
-		return new PhysicsHitStruct ();
+		return _MultiRayCast (startPoint, endPoint, miscPoints, (start, end) => PredictiveRayCast <T> (source, start, end, name, Vector3.zero));
 	}
 	
 	public static PhysicsHitStruct PredictiveMultiRayCast <T> (Collider source, Vector3 startPoint, Vector3 endPoint,Vector3 [] miscPoints, int layer,string tag)
 	{
-		return new PhysicsHitStruct ();
+		return _MultiRayCast (startPoint, endPoint, miscPoints, (start, end) => PredictiveRayCast <T> (source, start, end, layer, tag, Vector3.zero));
 	}
 	
 	/// <summary>
@@ -496,32 +496,58 @@ public class PhysicsLib
 	
 	public static PhysicsHitStruct RegressiveMultiRayCast (Collider source, Vector3 startPoint, Vector3 endPoint, Vector3 [] miscPoints)
 	{
-		return new PhysicsHitStruct ();
+		return _MultiRayCast (startPoint, endPoint, miscPoints, (start, end) => RegressiveRayCast (source, start, end));
 	}
 	
 	public static PhysicsHitStruct RegressiveMultiRayCast (Collider source, Vector3 startPoint, Vector3 endPoint, Vector3 [] miscPoints, string name)
 	{
-		return new PhysicsHitStruct ();
+		return _MultiRayCast (startPoint, endPoint, miscPoints, (start, end) => RegressiveRayCast (source, start, end, name));
 	}
 	
 	public static PhysicsHitStruct RegressiveMultiRayCast (Collider source, Vector3 startPoint, Vector3 endPoint, Vector3 [] miscPoints, int layer, string tag)
 	{
-		return new PhysicsHitStruct ();
+		return _MultiRayCast (startPoint, endPoint, miscPoints, (start, end) => RegressiveRayCast (source, start, end, layer, tag));
 	}
 	
 	public static PhysicsHitStruct RegressiveMultiRayCast <T> (Collider source, Vector3 startPoint, Vector3 endPoint, Vector3 [] miscPoints)
 	{
-		return new PhysicsHitStruct ();
+		return _MultiRayCast (startPoint, endPoint, miscPoints, (start, end) => RegressiveRayCast <T> (source, start, end));
 	}
 	
 	public static PhysicsHitStruct RegressiveMultiRayCast <T> (Collider source, Vector3 startPoint, Vector3 endPoint, Vector3 [] miscPoints, string name)
 	{
-		return new PhysicsHitStruct ();
+		return _MultiRayCast (startPoint, endPoint, miscPoints, (start, end) => RegressiveRayCast <T> (source, start, end, name));
 	}
 	
 	public static PhysicsHitStruct RegressiveMultiRayCast <T> (Collider source, Vector3 startPoint, Vector3 endPoint, Vector3 [] miscPoints, int layer, string tag)
 	{
-		return new PhysicsHitStruct ();
+		return _MultiRayCast (startPoint, endPoint, miscPoints, (start, end) => RegressiveRayCast <T> (source, start, end, layer, tag));
+	}
+	
+	/// <summary>
+	/// Casts the offset from startPoint to endPoint with cast, from startPoint and then from every
+	/// misc point. Returns the first hit, with the hit points of every ray that hit in hitPoints; a
+	/// miss everywhere returns the cast's miss.
+	/// </summary>
+	private static PhysicsHitStruct _MultiRayCast (Vector3 startPoint, Vector3 endPoint, Vector3 [] miscPoints, System.Func<Vector3, Vector3, PhysicsHitStruct> cast)
+	{
+		PhysicsHitStruct output = new PhysicsHitStruct ();
+		System.Collections.Generic.List<Vector3> hitPoints = new System.Collections.Generic.List<Vector3> ();
+		
+		for (int i = -1; i < miscPoints.Length; i++) {
+			Vector3 point = (i < 0) ? startPoint : miscPoints[i];
+			PhysicsHitStruct hit = cast (point, point + (endPoint - startPoint));
+			
+			if (hitPoints.Count == 0)
+				output = hit;
+			if (hit.hitTransform != null)
+				hitPoints.Add (hit.hitPoint);
+		}
+		
+		if (hitPoints.Count > 0)
+			output.hitPoints = hitPoints.ToArray ();
+		
+		return output;
 	}
 	
 	//SPHERECAST
