@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -24,7 +25,7 @@ public sealed class Harness : IDisposable
         DataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(DataPath);
         World.Out = Output;
-        Player = new Player(DataPath);
+        _NewPlayer();
         if (boot)
         {
             Player.Boot();
@@ -40,8 +41,15 @@ public sealed class Harness : IDisposable
     public void Relaunch()
     {
         Player.Quit();
-        Player = new Player(DataPath);
+        _NewPlayer();
         Player.Boot();
+    }
+
+    /// <summary>A new player, with the game's static play count back at its start, as in a new process.</summary>
+    private void _NewPlayer()
+    {
+        typeof(GameManager).GetField("m_playCounter", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0);
+        Player = new Player(DataPath);
     }
 
     public void ToTitle()
@@ -76,7 +84,7 @@ public sealed class Harness : IDisposable
     /// <summary>
     /// Fingers 0 and 1 go round the two sticks, a quarter turn every 5 frames, clockwise or not.
     /// </summary>
-    public void Spin(bool leftClockwise, bool rightClockwise, int quarterTurns)
+    public void Spin(bool leftClockwise, bool rightClockwise, int quarterTurns, Action eachFrame = null)
     {
         AnalogSticksManager.AnalogStickSettings sticks = AnalogSticksManager.Instance.GetSettings();
         for (int i = 0; i < quarterTurns; ++i)
@@ -90,7 +98,14 @@ public sealed class Harness : IDisposable
             }
             Player.Move(0, left.x, left.y);
             Player.Move(1, right.x, right.y);
-            Player.Frames(5);
+            for (int frame = 0; frame < 5; ++frame)
+            {
+                Player.Frames(1);
+                if (eachFrame != null)
+                {
+                    eachFrame();
+                }
+            }
         }
     }
 
