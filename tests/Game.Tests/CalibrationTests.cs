@@ -22,6 +22,15 @@ public class CalibrationTests
         return AnalogSticksManager.Instance.LeftStickScale.x;
     }
 
+    /// <summary>One finger held above the left stick for 5 frames, and the frame it lifts: 6 steps of 20 px.</summary>
+    private static void _DragLeftStickUp(Harness harness)
+    {
+        harness.Player.Down(0, 192, 400);
+        harness.Player.Frames(5);
+        harness.Player.Up(0);
+        harness.Player.Frames(1);
+    }
+
     /// <summary>Two fingers in the left half, spread by step pixels more each frame.</summary>
     private static void _Pinch(Harness harness, int step, int frames)
     {
@@ -50,10 +59,7 @@ public class CalibrationTests
             harness.AssertAt(0.35f, 0.5f, "Instructions1");
             harness.AssertAt(0.65f, 0.5f, "Instructions2");
 
-            harness.Player.Down(0, 192, 400);
-            harness.Player.Frames(5);
-            harness.Player.Up(0);
-            harness.Player.Frames(1);
+            _DragLeftStickUp(harness);
             Assert.Equal(new Vector3(-448, -120, 0), _LeftRoot());
 
             harness.Tap("Save");
@@ -119,10 +125,7 @@ public class CalibrationTests
         using (Harness harness = new Harness())
         {
             _StartCalibration(harness);
-            harness.Player.Down(0, 192, 400);
-            harness.Player.Frames(5);
-            harness.Player.Up(0);
-            harness.Player.Frames(1);
+            _DragLeftStickUp(harness);
 
             harness.Tap("Default");
             harness.Player.Frames(10);
@@ -140,9 +143,7 @@ public class CalibrationTests
 
             harness.Tap("CalibrateButton");
             harness.Player.Frames(130);
-            harness.Player.Down(0, 192, 400);
-            harness.Player.Frames(5);
-            harness.Player.Up(0);
+            _DragLeftStickUp(harness);
             harness.Player.Key("Escape");
             harness.Player.Frames(130);
             Assert.IsType<SettingsScene>(SceneManager.Instance.CurrentScene);
