@@ -82,21 +82,6 @@ namespace UnityEngine
             get { return FRAME_TIME; }
         }
 
-        public static float time { get; private set; }
-
-        public static int frameCount { get; private set; }
-
-        internal static void Advance()
-        {
-            time += FRAME_TIME;
-            ++frameCount;
-        }
-
-        internal static void Reset()
-        {
-            time = 0;
-            frameCount = 0;
-        }
     }
 
     public static class Debug

@@ -51,7 +51,6 @@ namespace UnityEngine
             Resources.Reset();
             Input.Reset();
             GUI.Reset();
-            Time.Reset();
             Screen.width = 1280;
             Screen.height = 800;
             Social.Active = null;
@@ -99,7 +98,6 @@ namespace UnityEngine
             }
             _ProcessDestroys();
             Input.EndFrame();
-            Time.Advance();
         }
 
         /// <summary>Sends OnApplicationQuit to every script, as Unity does when the player closes.</summary>
