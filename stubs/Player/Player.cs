@@ -85,12 +85,10 @@ public class Player
 
     public Vector2? ScreenPointOf(string name)
     {
-        foreach (GameObject go in World.Objects)
+        GameObject go = GameObject.Find(name);
+        if (go != null)
         {
-            if (go.name == name && go.activeInHierarchy)
-            {
-                return (Vector2)m_uiCamera.WorldToScreenPoint(go.transform.position);
-            }
+            return (Vector2)m_uiCamera.WorldToScreenPoint(go.transform.position);
         }
         foreach (GUI.DrawnControl control in GUI.Drawn)
         {
