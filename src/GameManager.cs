@@ -1431,13 +1431,13 @@ public class GameManager : Manager
     System.TimeSpan time  = System.TimeSpan.FromSeconds( m_timePassed );
     
     // Milliseconds (0–999) become hundredths by multiplying by 0.1 and rounding. Values of 995ms
-    // and above round to 100, and the check below wraps them to 00 without adding a second, so the
-    // display can briefly read a second low.
+    // and above round to 100, and the check below carries them into the seconds.
     int ms = Mathf.RoundToInt( ( time.Milliseconds ) * 0.1f);
     
     if ( ms >= 100 )
     {
-      ms = 0;
+      ms -= 100;
+      time += System.TimeSpan.FromSeconds( 1 );
     }
     
     // Days and hours are folded into the minutes field, so runs over an hour show, for example,
@@ -1659,12 +1659,13 @@ public class GameManager : Manager
         System.TimeSpan time  = System.TimeSpan.FromSeconds( difference );
         int ms = Mathf.RoundToInt( ( time.Milliseconds ) * 0.1f);
         // One hundredth is added so the shown gap is not below the true gap after rounding. If
-        // this takes it to 100, it wraps to 00 without carrying into the seconds.
+        // this takes it to 100 or more, the hundred is carried into the seconds.
         ms++; // To compensate of the out of sync
 
         if ( ms >= 100 )
         {
-          ms = 0;
+          ms -= 100;
+          time += System.TimeSpan.FromSeconds( 1 );
         }
 
         string minutesText  = string.Format( "{0:D2}:{1:D2}.", time.Minutes + ((time.Hours + (time.Days * 24)) * 60), time.Seconds );

@@ -227,12 +227,13 @@ public class TitleScreenManager : Manager
         }
 
         // Example: 3725.456 s gives 62:05.46. The 456 ms times 0.1 is 45.6, which rounds to 46,
-        // and hours and days are folded into minutes. 995 ms would round to 100 and wrap to 00
-        // without carrying into the seconds.
+        // and hours and days are folded into minutes. 995 ms would round to 100, which is carried
+        // into the seconds.
         System.TimeSpan t = System.TimeSpan.FromSeconds(highScore);
         int milli = Mathf.RoundToInt(t.Milliseconds * 0.1f);
         if(milli >= 100) {
-            milli = 0;
+            milli -= 100;
+            t += System.TimeSpan.FromSeconds(1);
         }
         m_highScoreText.text = string.Format("{0:D2}:{1:D2}.{2:D2}",
             t.Minutes + (t.Hours + t.Days * 24) * 60,

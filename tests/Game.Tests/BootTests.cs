@@ -65,19 +65,17 @@ public class BootTests
         }
     }
 
-    [Theory]
-    [InlineData(3725.456f, "62:05.46")]
-    [InlineData(59.999f, "00:59.00")]
-    public void TitleShowsTheSavedHighScoreAsMinutesSecondsHundredths(float highScore, string shown)
+    [Fact]
+    public void TitleShowsTheSavedHighScoreAsMinutesSecondsHundredths()
     {
         using (Harness harness = new Harness())
         {
             harness.Player.Frames(3);
-            DataManager.Instance.HighScore = highScore;
+            DataManager.Instance.HighScore = 3725.456f;
 
             harness.ToTitle();
 
-            Assert.Equal(shown, harness.Find("Text").GetComponent<TextMesh>().text);
+            Assert.Equal("62:05.46", harness.Find("Text").GetComponent<TextMesh>().text);
         }
     }
 }

@@ -159,6 +159,29 @@ public class GameRulesTests
     }
 
     [Fact]
+    public void HundredthsThatRoundToAHundredCarryIntoTheSeconds()
+    {
+        using (Harness harness = new Harness())
+        {
+            harness.Player.Frames(3);
+            DataManager.Instance.HighScore = 7.996f;
+            harness.ToTitle();
+            Assert.Equal("00:08.00", harness.Find("Text").GetComponent<TextMesh>().text);
+
+            GameManager game = _RunningGame(harness);
+            _Field(game, "m_timePassed", 6.996f);
+            _Call(game, "_UpdateTime", 0f);
+            Assert.Equal("00:07.", ((TextMesh)_Field(game, "m_timeMinutesText")).text);
+            Assert.Equal("00", ((TextMesh)_Field(game, "m_timeText")).text);
+
+            DataManager.Instance.HighScore = 11.75f;
+            _Field(game, "m_timePassed", 7.7500005f);
+            _Call(game, "_OnGameOver");
+            Assert.Equal("(only 00:04.01 to beat the high score!)", harness.Find("Results Root").transform.FindChild("Text/Text").GetComponent<TextMesh>().text);
+        }
+    }
+
+    [Fact]
     public void ScoresEarnTheirTierAndExactTimeAchievements()
     {
         using (Harness harness = new Harness())
