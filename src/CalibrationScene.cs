@@ -137,6 +137,7 @@ public class CalibrationScene : Scene {
 
             UnityEngine.GameObject saveButtonObj = new UnityEngine.GameObject(SAVE_BUTTON_NAME);
             saveButtonObj.transform.parent = m_calibrationObj.transform;
+            saveButtonTransform = saveButtonObj.transform;
         }
 
         UnityEngine.Vector3 savePos = UIManager.Instance.UICamera.ScreenToWorldPoint(SAVE_SCREEN_POS);
@@ -183,6 +184,7 @@ public class CalibrationScene : Scene {
 
             UnityEngine.GameObject cancelButtonObj = new UnityEngine.GameObject(CANCEL_BUTTON_NAME);
             cancelButtonObj.transform.parent = m_calibrationObj.transform;
+            cancelButtonTransform = cancelButtonObj.transform;
         }
 
         UnityEngine.Vector3 cancelPos = UIManager.Instance.UICamera.ScreenToWorldPoint(CANCEL_SCREEN_POS);
@@ -220,6 +222,7 @@ public class CalibrationScene : Scene {
 
             UnityEngine.GameObject defaultObj = new UnityEngine.GameObject(DEFAULT_BUTTON_NAME);
             defaultObj.transform.parent = m_calibrationObj.transform;
+            defaultTransform = defaultObj.transform;
         }
 
         UnityEngine.Vector3 defaultPos = UIManager.Instance.UICamera.ScreenToWorldPoint(DEFAULT_SCREEN_POS);
@@ -244,6 +247,7 @@ public class CalibrationScene : Scene {
 
             UnityEngine.GameObject headerObj = new UnityEngine.GameObject(HEADER_NAME);
             headerObj.transform.parent = m_calibrationObj.transform;
+            headerTransform = headerObj.transform;
         }
 
         UnityEngine.Vector3 headerPos = UIManager.Instance.UICamera.ScreenToWorldPoint(HEADER_SCREEN_POS);
@@ -259,6 +263,7 @@ public class CalibrationScene : Scene {
 
             UnityEngine.GameObject headerObj = new UnityEngine.GameObject(INST1_NAME);
             headerObj.transform.parent = m_calibrationObj.transform;
+            instruction1Transform = headerObj.transform;
         }
 
         UnityEngine.Vector3 instruction1Pos = UIManager.Instance.UICamera.ScreenToWorldPoint(INST1_SCREEN_POS);
@@ -274,6 +279,7 @@ public class CalibrationScene : Scene {
 
             UnityEngine.GameObject headerObj = new UnityEngine.GameObject(INST2_NAME);
             headerObj.transform.parent = m_calibrationObj.transform;
+            instruction2Transform = headerObj.transform;
         }
 
         UnityEngine.Vector3 instruction2Pos = UIManager.Instance.UICamera.ScreenToWorldPoint(INST2_SCREEN_POS);

@@ -334,7 +334,7 @@ public class CreditsScene : Scene
             m_bacButtonH = obj.gameObject.AddComponent<BackButtonHandler>();
 
         m_bacButtonH.Initialize();
-        // GetComponent assumes a TapButton on the same object; a created button has none.
+        // Initialize has added a TapButton to the object if it had none.
         m_bacButtonH.GetComponent<TapButton>().SetEndDelegate(_CloseScene);
     }
 

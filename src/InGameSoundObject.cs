@@ -19,7 +19,7 @@ public class InGameSoundObject : MonoBehaviour
 	/// Fades are counted down with Time.deltaTime, so they track real frame time.
 	/// </summary>
 	private const float			SOUND_FADE_IN_TIME = 0.5f;
-	private const float			SOUND_FADE_OUT_TIME = 1.0f;
+	private const float			SOUND_FADE_OUT_TIME = 0.5f;
 	private const float			LOOP_SOUND_FADE_OUT_TIME = 0.5f;
 	
 	/// <summary>
@@ -224,8 +224,8 @@ public class InGameSoundObject : MonoBehaviour
 	{
 		if (m_fadeOutTime > 0)	{
 			m_fadeOutTime -= Time.deltaTime;
-			// Volume falls linearly against SOUND_FADE_OUT_TIME of 1.0, while StopSound sets only
-			// 0.5 s, so a fade starting at 0.6 ends near 0.3 before the object is destroyed.
+			// Volume falls linearly against the 0.5 s that StopSound sets, so a fade starting at 0.6
+			// reaches 0 as the object is destroyed.
 			m_audioSource.volume = m_initialVolume * (m_fadeOutTime / SOUND_FADE_OUT_TIME);
 		}
 		else {
@@ -325,7 +325,7 @@ public class InGameSoundObject : MonoBehaviour
 				m_fadeOutTime = LOOP_SOUND_FADE_OUT_TIME;
 			}
 			else {
-				m_fadeOutTime = 0.5f;
+				m_fadeOutTime = SOUND_FADE_OUT_TIME;
 			}
 			
 			// The fade starts from the current volume, so muting then stopping fades from zero.

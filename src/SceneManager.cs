@@ -71,8 +71,8 @@ public class SceneManager : Manager
 			return;
 		}
 		
-		// NotifyExit first pops back to the parent so the exiting scene gets OnExit; the walk
-		// below then disposes the whole parent chain.
+		// NotifyExit first pops back to the parent so the exiting scene gets OnExit and is
+		// disposed; the walk below then disposes the whole parent chain.
 		NotifyExit();
 		Scene scene = m_currScene;
 		m_currScene = null;
@@ -188,6 +188,7 @@ public class SceneManager : Manager
 		// return to.
 		if (parent != null) {
 			m_currScene.OnExit();
+			m_currScene.Dispose();
 			parent.OnReactivate();
 			m_currScene = parent;
 		}

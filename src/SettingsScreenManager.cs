@@ -248,6 +248,7 @@ public class SettingsScreenManager : Manager
         {
             GameObject bgmButtonObj = new GameObject(BGM_BUTTON_NAME);
             bgmButtonObj.transform.parent = transform;
+            BGM_OBJ = bgmButtonObj.transform;
         }
         // z is zeroed after conversion so the element lies on the UI plane whatever the camera's
         // depth.
@@ -274,6 +275,7 @@ public class SettingsScreenManager : Manager
         {
             GameObject SFXButtonObj = new GameObject(SFX_BUTTON_NAME);
             SFXButtonObj.transform.parent = transform;
+            SFX_OBJ = SFXButtonObj.transform;
         }
         Vector3 vSFX = UIManager.Instance.UICamera.ScreenToWorldPoint(SFX_SCREEN_POS);
         vSFX.z = 0f;
@@ -296,6 +298,7 @@ public class SettingsScreenManager : Manager
         {
             GameObject cALButtonObj = new GameObject(CALIBRATE_BUTTON_NAME);
             cALButtonObj.transform.parent = transform;
+            CALIBRATE_OBJ = cALButtonObj.transform;
         }
         Vector3 vCAL = UIManager.Instance.UICamera.ScreenToWorldPoint(CALIBRATE_SCREEN_POS);
         vCAL.z = 0f;
@@ -318,6 +321,7 @@ public class SettingsScreenManager : Manager
         {
             GameObject CREDITSButtonObj = new GameObject(CREDITS_BUTTON_NAME);
             CREDITSButtonObj.transform.parent = transform;
+            CREDITS_OBJ = CREDITSButtonObj.transform;
         }
         Vector3 vCREDITS = UIManager.Instance.UICamera.ScreenToWorldPoint(CREDITS_SCREEN_POS);
         vCREDITS.z = 0f;
@@ -340,6 +344,7 @@ public class SettingsScreenManager : Manager
         {
             GameObject bACKButtonObj = new GameObject(BACK_BUTTON_NAME);
             bACKButtonObj.transform.parent = transform;
+            BACK_OBJ = bACKButtonObj.transform;
         }
         Vector3 vBACK = UIManager.Instance.UICamera.ScreenToWorldPoint(BACK_SCREEN_POS);
         vBACK.z = 0f;
@@ -365,6 +370,7 @@ public class SettingsScreenManager : Manager
         {
             GameObject optionsObj = new GameObject(OPTIONS_NAME);
             optionsObj.transform.parent = transform;
+            OPTIONS = optionsObj.transform;
         }
         Vector3 vOPTIONS = UIManager.Instance.UICamera.ScreenToWorldPoint(OPTIONS_SCREEN_POS);
         vOPTIONS.z = 0f;
@@ -381,6 +387,7 @@ public class SettingsScreenManager : Manager
         {
             GameObject EULAButtonObj = new GameObject(EULA_BUTTON_NAME);
             EULAButtonObj.transform.parent = transform;
+            EULA_OBJ = EULAButtonObj.transform;
         }
         Vector3 vEULA = UIManager.Instance.UICamera.ScreenToWorldPoint(EULA_SCREEN_POS);
         vEULA.z = 0f;
@@ -403,6 +410,7 @@ public class SettingsScreenManager : Manager
         {
             GameObject PPButtonObj = new GameObject(POLICY_BUTTON_NAME);
             PPButtonObj.transform.parent = transform;
+            POLICY_OBJ = PPButtonObj.transform;
         }
         Vector3 vPOLICY = UIManager.Instance.UICamera.ScreenToWorldPoint(POLICY_SCREEN_POS);
         vPOLICY.z = 0f;

@@ -150,9 +150,9 @@ public class SocialManager : Manager
 	public void ShowLeaderboards()
 	{
 		if (!Social.localUser.authenticated) {
-			// Authentication is asynchronous, so the UI call below may run before sign-in
-			// finishes.
-			_Authenticate();
+			// Authentication is asynchronous, so the UI is shown once sign-in succeeds.
+			_Authenticate(Social.ShowLeaderboardUI);
+			return;
 		}
 		
 		Social.ShowLeaderboardUI();
@@ -164,7 +164,8 @@ public class SocialManager : Manager
 	public void ShowAchievements()
 	{
 		if (!Social.localUser.authenticated) {
-			_Authenticate();
+			_Authenticate(Social.ShowAchievementsUI);
+			return;
 		}
 		
 		Social.ShowAchievementsUI();
@@ -173,14 +174,15 @@ public class SocialManager : Manager
 	/// <summary>
 	/// Authenticate the current local user through the google api.
 	/// </summary>
-	private void _Authenticate()
+	private void _Authenticate(Action onSignedIn = null)
 	{
 		// Activate the Google Play Games platform
 		GooglePlayGames.PlayGamesPlatform.Activate();
 		// Activate must run before this call, so Social routes to Google Play Games rather than
 		// the default platform.
 		Social.localUser.Authenticate((bool success) => {
-			if (success) {
+			if (success && onSignedIn != null) {
+				onSignedIn();
 			}
 		});
 	}

@@ -78,15 +78,16 @@ public class SoundBase : MonoBehaviour
 	/// </summary>
 	void OnApplicationQuit()
 	{
-		// Runs on quit; m_audioPrefabs is null if InitializePrefabs never ran, and the loop below
-		// would then throw.
+		// Runs on quit; m_audioPrefabs is null if InitializePrefabs never ran, and is then skipped.
 		for (int i = 0; i < m_soundObjectList.Count; ++i) {
 			Destroy(m_soundObjectList[i]);
 			m_soundObjectList[i] = null;
 		}
 		
-		for (int i = 0; i < m_audioPrefabs.Length; ++i) {
-			m_audioPrefabs[i] = null;
+		if (m_audioPrefabs != null) {
+			for (int i = 0; i < m_audioPrefabs.Length; ++i) {
+				m_audioPrefabs[i] = null;
+			}
 		}
 		
 		m_soundObjectList.Clear();

@@ -26,9 +26,9 @@ public class SoundManager : Manager
 	}
 	
 	/// <summary>
-	/// Starts false and nothing sets it true, so the first PlayBGM takes the else branch.
+	/// Starts true, so the first PlayBGM records its sound as both the previous and current BGM.
 	/// </summary>
-	private bool		m_firstBGMPlay;
+	private bool		m_firstBGMPlay = true;
 	/// <summary>
 	/// Slot order is tied to GameSoundName, so inserting a slot shifts every later sound.
 	/// </summary>

@@ -40,7 +40,7 @@ public class SceneManagerTests
 
             manager.NotifyExit();
             Assert.Same(root, manager.CurrentScene);
-            Assert.Equal(new[] { "Initialize", "OnExit" }, replacement.Calls);
+            Assert.Equal(new[] { "Initialize", "OnExit", "Dispose" }, replacement.Calls);
             Assert.Equal(new[] { "Initialize", "OnDeactivate", "OnReactivate" }, root.Calls);
 
             manager.NotifyExit();
