@@ -57,8 +57,8 @@ public class AnalogSticksManager : Manager {
     private float m_rightOldScale;
 
     // Default stick positions
-    private readonly Vector2 LEFT_STICK_SCREEN_POSITION = new Vector2(Screen.width * 0.15f, Screen.height * 0.2f);
-    private readonly Vector2 RIGHT_STICK_SCREEN_POSITION = new Vector2(Screen.width * 0.85f, Screen.height * 0.2f);
+    private Vector2 LEFT_STICK_SCREEN_POSITION { get { return new Vector2(Screen.width * 0.15f, Screen.height * 0.2f); } }
+    private Vector2 RIGHT_STICK_SCREEN_POSITION { get { return new Vector2(Screen.width * 0.85f, Screen.height * 0.2f); } }
 
     private Vector3 m_leftOldPosition = Vector3.zero;
     private Vector3 m_rightOldPosition = Vector3.zero;
@@ -199,9 +199,11 @@ public class AnalogSticksManager : Manager {
             }
             case State.END_PAUSE:
             {
-                // END_PAUSE never moves back to RUNNING, so after an unpause the sticks stop
-                // reading input.
-                _EndPauseTransition();
+                // END_PAUSE moves back to RUNNING on the very next update.
+                if (_EndPauseTransition())
+                {
+                    m_currentState = State.RUNNING;
+                }
                 break;
             }
             default : break;
@@ -488,7 +490,7 @@ public class AnalogSticksManager : Manager {
 
     void _SetSettings(AnalogStickSettings loadSettings)
     {
-        // An x of 0 or less counts as "no saved position" and falls back to the default, so a
+        // An x or scale of 0 or less counts as "not saved" and falls back to the default, so a
         // default-constructed settings struct restores the layout.
         if (loadSettings.leftOldPosition.x > 0)
         {
@@ -516,9 +518,9 @@ public class AnalogSticksManager : Manager {
         m_rightStick.parent.GetChild(1).localPosition = Vector3.zero;
 
         // Set stick scale
-        Vector3 newScale = new Vector3(loadSettings.leftOldScale, loadSettings.leftOldScale, 1.0f);
+        Vector3 newScale = loadSettings.leftOldScale > 0 ? new Vector3(loadSettings.leftOldScale, loadSettings.leftOldScale, 1.0f) : Vector3.one;
         m_leftStick.parent.localScale = newScale;
-        newScale = new Vector3(loadSettings.rightOldScale, loadSettings.rightOldScale, 1.0f);
+        newScale = loadSettings.rightOldScale > 0 ? new Vector3(loadSettings.rightOldScale, loadSettings.rightOldScale, 1.0f) : Vector3.one;
         m_rightStick.parent.localScale = newScale;
 
         // Rebuilds the touch centre and radius from the new layout and leaves edit mode.

@@ -66,11 +66,11 @@ public class Analogstick
     public Vector2 GetStickPosition(List<Vector2> touchInputs)
     {
 		// This is our default position that we start from. Otherwise it wouldn't be a circle.
-		Vector2 position = new Vector2 (Screen.width * 0.5f, Screen.height * 0.5f);
+		Vector2 position = m_centerPosition;
 		
 		// Default value of -0.1 just in case we have 0 inputs.
 		float largestDistanceSqrd = -0.1f;
-        // Picks the touch farthest from the centre; with no touches the screen centre is used with
+        // Picks the touch farthest from the centre; with no touches the stick centre is used with
         // distance -0.1.
         foreach (Vector2 input in touchInputs)
         {
@@ -104,6 +104,7 @@ public class Analogstick
         m_centerPosition = Vector2.zero;
         m_radius = 0;
         m_quadrantsPassed = 0;
+        m_consecutiveSameQuadrant = 0;
         m_currentQuadrant = Quadrant.NONE;
         m_currentDirection = RotationDirection.NONE;
         m_clockWiseRotationsSinceStart = 0;

@@ -10,10 +10,10 @@ public class CurtainManager : Manager
     private bool m_isInitialized = false;
 	private readonly Vector2 CURTAIN_SPRITE_SIZE = new Vector2( 600, 850 );
 	/// <summary>
-	/// Read once, when the field is initialized, so a later screen resize does not change how far
+	/// Read once, when the curtains are set up, so a later screen resize does not change how far
 	/// the curtains travel.
 	/// </summary>
-	private readonly Vector3 CURTAIN_MOVE_DIST = new Vector3( Screen.width * 0.52f, 0, 0 );
+	private Vector3 CURTAIN_MOVE_DIST { get { return new Vector3( Screen.width * 0.52f, 0, 0 ); } }
 	private Vector3 m_leftInPos = Vector3.zero;
 	private Vector3 m_leftOutPos = Vector3.zero;
 	private Vector3 m_rightInPos = Vector3.zero;

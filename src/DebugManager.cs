@@ -24,10 +24,9 @@ public class DebugManager : MonoBehaviour
 
     Rect m_debugButtonRect = new Rect(10, 10, 100, 50);
     /// <summary>
-    /// The window size is taken from the screen size when the component is created, not on later
-    /// resizes.
+    /// The window size is taken from the screen size each time the window is drawn.
     /// </summary>
-    Rect m_debugWindowRect = new Rect(10, 70, Screen.width - 20, Screen.height - 80);
+    Rect m_debugWindowRect { get { return new Rect(10, 70, Screen.width - 20, Screen.height - 80); } }
 
     #endregion
 

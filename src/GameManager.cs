@@ -139,13 +139,13 @@ public class GameManager : Manager
 
   #region POSITIONS
   // Position of the HP bar
-  private readonly Vector2 HP_BAR_POSITION    = new Vector2(Screen.width * .5f, Screen.height * 0.75f);
+  private Vector2 HP_BAR_POSITION    { get { return new Vector2(Screen.width * .5f, Screen.height * 0.75f); } }
   // Position of the time text
-  private readonly Vector2 TIME_POSITION      = new Vector2(Screen.width * .5f, Screen.height * .635f);
+  private Vector2 TIME_POSITION      { get { return new Vector2(Screen.width * .5f, Screen.height * .635f); } }
   // Position of the left indicator
-  private readonly Vector2 LEFT_INDICATOR_POSITION  = new Vector2(Screen.width * .15f, Screen.height * .6f);
+  private Vector2 LEFT_INDICATOR_POSITION  { get { return new Vector2(Screen.width * .15f, Screen.height * .6f); } }
   // Position of the right indicator
-  private readonly Vector2 RIGHT_INDICATOR_POSITION = new Vector2(Screen.width * .85f, Screen.height * .6f);
+  private Vector2 RIGHT_INDICATOR_POSITION { get { return new Vector2(Screen.width * .85f, Screen.height * .6f); } }
   #endregion POSITIONS
 
   private static int m_playCounter = 0;
@@ -415,7 +415,13 @@ public class GameManager : Manager
         }
       case GameManager.State.END_PAUSE:
         {
-          _EndPauseTransition();
+          if ( _EndPauseTransition() == true )
+          {
+            m_currentState = GameManager.State.RUNNING;
+          }
+          else
+          {
+          }
           break;
         }
       case GameManager.State.FINISHED:

@@ -40,13 +40,13 @@ public class GameScene : Scene
     }
 
     /// <summary>
-    /// Returns m_hasInitialized, which nothing here sets, so this reports false.
+    /// True once the game manager exists and reports its assets loaded.
     /// </summary>
     public override bool IsInitialized
     {
         get 
         { 
-            return m_hasInitialized; 
+            return _IsInitialized(); 
         }
     }
 

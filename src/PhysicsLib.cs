@@ -175,7 +175,7 @@ public class PhysicsLib
 		if (rayHits.Length > 0) {
 			for (int i = 0; i < rayHits.Length; i++) {
 				 
-				if (rayHits[i].collider.gameObject.GetType () == typeof(T)){
+				if (rayHits[i].collider.GetType () == typeof(T)){
 					if (motion != Vector3.zero){
 						Collider tempCollider = rayHits[i].collider;
 						
@@ -211,7 +211,7 @@ public class PhysicsLib
 		
 		if (rayHits.Length > 0) {
 			for (int i = 0; i < rayHits.Length; i++) {
-				if (rayHits[i].collider.name.Equals (name) && rayHits[i].collider.gameObject.GetType () == typeof(T)){
+				if (rayHits[i].collider.name.Equals (name) && rayHits[i].collider.GetType () == typeof(T)){
 					if (motion != Vector3.zero){
 						Collider tempCollider = rayHits[i].collider;
 						
@@ -248,7 +248,7 @@ public class PhysicsLib
 		if (rayHits.Length > 0) {
 			for (int i = 0; i < rayHits.Length; i++) {		
 				if (tag != string.Empty) {			
-					if (rayHits[i].collider.tag == tag && rayHits[i].collider.gameObject.GetType () == typeof(T)) {
+					if (rayHits[i].collider.tag == tag && rayHits[i].collider.GetType () == typeof(T)) {
 						if (motion != Vector3.zero) {
 							Collider tempCollider = rayHits[i].collider;
 							// This is the offset from source's centre to the hit collider's
@@ -261,7 +261,7 @@ public class PhysicsLib
 							return new PhysicsHitStruct (rayHits[i].collider.transform, rayHits[i].point, tempVector);
 					}
 				} else {
-					if (rayHits[i].collider.gameObject.GetType () == typeof(T)) {
+					if (rayHits[i].collider.GetType () == typeof(T)) {
 						if (motion != Vector3.zero) {
 							Collider tempCollider = rayHits[i].collider;
 							Vector3 tempVec =  tempCollider.transform.position - source.transform.position;
@@ -422,7 +422,7 @@ public class PhysicsLib
 		
 		if (rayHits.Length > 0) {
 			for (int i = 0; i < rayHits.Length; i++) {
-				if (rayHits[i].collider.gameObject.GetType () == typeof (T))
+				if (rayHits[i].collider.GetType () == typeof (T))
 					return new PhysicsHitStruct (rayHits[i].collider.transform, rayHits[i].point, tempVector);
 			}
 			
@@ -450,7 +450,7 @@ public class PhysicsLib
 		
 		if (rayHits.Length > 0) {
 			for (int i = 0; i < rayHits.Length; i++) {
-				if (rayHits[i].collider.name.Equals (name) && rayHits[i].collider.gameObject.GetType () == typeof(T))
+				if (rayHits[i].collider.name.Equals (name) && rayHits[i].collider.GetType () == typeof(T))
 					return new PhysicsHitStruct (rayHits[i].collider.transform, rayHits[i].point, tempVector);
 			}
 			
@@ -480,10 +480,10 @@ public class PhysicsLib
 		if (rayHits.Length > 0) {
 			for (int i = 0; i < rayHits.Length; i++) {
 				if (tag != string.Empty) {
-					if (rayHits[i].collider.tag == tag && rayHits[i].collider.gameObject.GetType () == typeof(T))
+					if (rayHits[i].collider.tag == tag && rayHits[i].collider.GetType () == typeof(T))
 						return new PhysicsHitStruct (rayHits[i].collider.transform, rayHits[i].point, tempVector);				
 				} else {
-					if (rayHits[i].collider.gameObject.GetType () == typeof (T))
+					if (rayHits[i].collider.GetType () == typeof (T))
 						return new PhysicsHitStruct (rayHits[i].collider.transform, rayHits[i].point, tempVector);
 				}
 			}
@@ -694,7 +694,7 @@ public class PhysicsLib
 		if (rayHits.Length > 0) {
 			for (int i = 0; i < rayHits.Length; i++) {
 				
-				if (rayHits[i].collider.gameObject.GetType () == typeof(T)) {
+				if (rayHits[i].collider.GetType () == typeof(T)) {
 					if (motion != Vector3.zero) {
 						Collider tempCollider = rayHits[i].collider;
 						
@@ -896,7 +896,7 @@ public class PhysicsLib
 		
 		if (rayHits.Length > 0) {
 			for (int i = 0; i < rayHits.Length; i++) {
-				if (rayHits[i].collider.gameObject.GetType () == typeof(T))
+				if (rayHits[i].collider.GetType () == typeof(T))
 					return new PhysicsHitStruct (rayHits[i].collider.transform, rayHits[i].point, tempVector);
 			}
 			
@@ -993,7 +993,7 @@ public class PhysicsLib
 				return new PhysicsHitStruct (null, new Vector3(), tempVector);
 		} else {
 			PhysicsHitStruct output;
-			RaycastHit[] rayHit = Physics.SphereCastAll (testRay, radius, testVector.magnitude);
+			RaycastHit[] rayHit = Physics.CapsuleCastAll (circle1, circle2, radius, testRay.direction, testVector.magnitude);
 			
 			output = new PhysicsHitStruct (null, new Vector3(), tempVector);			
 			
@@ -1048,8 +1048,8 @@ public class PhysicsLib
 	}
 	
 	/// <summary>
-	/// Capsule sweep on the layer mask layer. A nonempty tag filters by tag and then by motion. The
-	/// empty-tag path below does not use circle1 or circle2.
+	/// Capsule sweep on the layer mask layer. A nonempty tag filters by tag and then by motion; an
+	/// empty tag takes the nearest hit.
 	/// </summary>
 	public static PhysicsHitStruct PredictiveCapsuleCast (Collider source, Vector3 startPoint, Vector3 endPoint, float radius, int layer, string tag, Vector3 circle1, Vector3 circle2, Vector3 motion)
 	{
@@ -1085,7 +1085,7 @@ public class PhysicsLib
 		} else {
 			RaycastHit rayHit;
 			
-			if (Physics.SphereCast (testRay, radius, out rayHit, (endPoint - startPoint).magnitude, layer))
+			if (Physics.CapsuleCast (circle1, circle2, radius, testRay.direction, out rayHit, (endPoint - startPoint).magnitude, layer))
 				return new PhysicsHitStruct (rayHit.collider.transform, rayHit.point, tempVector);
 			else
 				return new PhysicsHitStruct (null, new Vector3(), tempVector);
@@ -1111,7 +1111,7 @@ public class PhysicsLib
 		if (rayHits.Length > 0) {
 			for (int i = 0; i < rayHits.Length; i++) {
 				
-				if (rayHits[i].collider.gameObject.GetType () == typeof(T)) {
+				if (rayHits[i].collider.GetType () == typeof(T)) {
 					if (motion != Vector3.zero) {
 						Collider tempCollider = rayHits[i].collider;
 						
@@ -1265,7 +1265,7 @@ public class PhysicsLib
 	
 	/// <summary>
 	/// Backward capsule sweep on the layer mask layer. A nonempty tag returns the first tagged hit
-	/// in array order. The empty-tag path below does not use circle1 or circle2.
+	/// in array order; an empty tag takes the nearest hit.
 	/// </summary>
 	public static PhysicsHitStruct RegressiveCapsuleCast (Collider source, Vector3 startPoint, Vector3 endPoint, float radius, int layer, string tag, Vector3 circle1, Vector3 circle2)
 	{
@@ -1294,7 +1294,7 @@ public class PhysicsLib
 		} else {
 			RaycastHit rayHit;
 			
-			if (Physics.SphereCast (testRay, radius, out rayHit, (endPoint - startPoint).magnitude, layer))
+			if (Physics.CapsuleCast (circle1, circle2, radius, testRay.direction, out rayHit, (endPoint - startPoint).magnitude, layer))
 				return new PhysicsHitStruct (rayHit.collider.transform, rayHit.point, tempVector);
 			else
 				return new PhysicsHitStruct (null, new Vector3(), tempVector);
@@ -1319,7 +1319,7 @@ public class PhysicsLib
 		
 		if (rayHits.Length > 0) {
 			for (int i = 0; i < rayHits.Length; i++) {
-				if (rayHits[i].collider.gameObject.GetType () == typeof(T))
+				if (rayHits[i].collider.GetType () == typeof(T))
 					return new PhysicsHitStruct (rayHits[i].collider.transform, rayHits[i].point, tempVector);
 			}
 			

@@ -35,25 +35,25 @@ public class SettingsScreenManager : Manager
     private float m_timeout                 = 0f;
 
     /// <summary>
-    /// Positions are fractions of the screen size taken when the instance is created, and are later
-    /// turned into world points through the UI camera. On a 1920x1080 screen the BGM button sits at
+    /// Positions are fractions of the screen size taken when they are read, and are then turned
+    /// into world points through the UI camera. On a 1920x1080 screen the BGM button sits at
     /// pixel (768, 567).
     /// </summary>
-    private readonly Vector3 BGM_SCREEN_POS      = new Vector3(Screen.width * 0.4f, Screen.height * 0.525f, 0f); 
+    private Vector3 BGM_SCREEN_POS      { get { return new Vector3(Screen.width * 0.4f, Screen.height * 0.525f, 0f); } } 
 
-    private readonly Vector3 SFX_SCREEN_POS      = new Vector3(Screen.width * 0.6f, Screen.height * 0.525f, 0f); 
+    private Vector3 SFX_SCREEN_POS      { get { return new Vector3(Screen.width * 0.6f, Screen.height * 0.525f, 0f); } } 
 
-    private readonly Vector3 CALIBRATE_SCREEN_POS   = new Vector3(Screen.width * 0.4f, Screen.height * 0.3f, 0f); 
+    private Vector3 CALIBRATE_SCREEN_POS   { get { return new Vector3(Screen.width * 0.4f, Screen.height * 0.3f, 0f); } } 
 
-    private readonly Vector3 CREDITS_SCREEN_POS  = new Vector3(Screen.width * 0.6f, Screen.height * 0.3f, 0f); 
+    private Vector3 CREDITS_SCREEN_POS  { get { return new Vector3(Screen.width * 0.6f, Screen.height * 0.3f, 0f); } } 
 
-    private readonly Vector3 BACK_SCREEN_POS     = new Vector3(Screen.width * 0.9f, Screen.height * 0.775f, 0f); 
+    private Vector3 BACK_SCREEN_POS     { get { return new Vector3(Screen.width * 0.9f, Screen.height * 0.775f, 0f); } } 
 
-    private readonly Vector3 OPTIONS_SCREEN_POS  = new Vector3(Screen.width * 0.5f, Screen.height * 0.75f, 0f); 
+    private Vector3 OPTIONS_SCREEN_POS  { get { return new Vector3(Screen.width * 0.5f, Screen.height * 0.75f, 0f); } } 
 
-    private readonly Vector3 EULA_SCREEN_POS     = new Vector3(Screen.width * 0.41f, Screen.height * 0.1f, 0f); 
+    private Vector3 EULA_SCREEN_POS     { get { return new Vector3(Screen.width * 0.41f, Screen.height * 0.1f, 0f); } } 
 
-    private readonly Vector3 POLICY_SCREEN_POS   = new Vector3(Screen.width * 0.525f, Screen.height * 0.1f, 0f); 
+    private Vector3 POLICY_SCREEN_POS   { get { return new Vector3(Screen.width * 0.525f, Screen.height * 0.1f, 0f); } } 
 
     private static SettingsScreenManager s_instance = null;
     

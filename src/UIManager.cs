@@ -175,6 +175,7 @@ public class UIManager : MonoBehaviour
                 // Cover blocks picking here too, leaving currButton null.
                 if (col.gameObject.layer == LayerMask.NameToLayer("Cover"))
                 {
+                    currButton = null;
                     return;
                 }
 

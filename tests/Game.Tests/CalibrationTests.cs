@@ -149,6 +149,10 @@ public class CalibrationTests
             Assert.IsType<SettingsScene>(SceneManager.Instance.CurrentScene);
             Assert.Equal(new Vector3(-448, -240, 0), _LeftRoot());
             Assert.Equal(new float[] { -999, -999 }, DataManager.Instance.LeftAnalogPos);
+
+            AnalogSticksManager.Instance.SetSettings(new AnalogSticksManager.AnalogStickSettings());
+            Assert.Equal(1f, _LeftScale(), 4);
+            Assert.Equal(new Vector3(-448, -240, 0), _LeftRoot());
         }
     }
 }

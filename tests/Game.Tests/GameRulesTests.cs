@@ -67,6 +67,31 @@ public class GameRulesTests
     }
 
     [Fact]
+    public void PauseFreezesTheRunAndTheSticksAndUnpauseResumesThem()
+    {
+        using (Harness harness = new Harness())
+        {
+            GameManager game = _RunningGame(harness);
+            Assert.True(SceneManager.Instance.CurrentScene.IsInitialized);
+            harness.Release();
+            game.PauseManager();
+            AnalogSticksManager.Instance.PauseManager();
+            harness.Player.Frames(2);
+            object frozen = _Field(game, "m_timePassed");
+            harness.Spin(true, false, 8);
+            Assert.Equal(frozen, _Field(game, "m_timePassed"));
+            Assert.Equal(Analogstick.RotationDirection.NONE, AnalogSticksManager.Instance.LeftDetectedRotation);
+
+            harness.Release();
+            game.UnpauseManager();
+            AnalogSticksManager.Instance.UnpauseManager();
+            harness.Spin(true, false, 8);
+            Assert.NotEqual(frozen, _Field(game, "m_timePassed"));
+            Assert.Equal(Analogstick.RotationDirection.CLOCKWISE, AnalogSticksManager.Instance.LeftDetectedRotation);
+        }
+    }
+
+    [Fact]
     public void IndicatorsChangeEveryTwoSecondsAndWrongInputDrainsAfterTheGrace()
     {
         using (Harness harness = new Harness())

@@ -28,6 +28,9 @@ public class PhysicsLibTests
             Assert.Null(PhysicsLib.PredictiveRayCast(source, beside, beside + END, Vector3.zero).hitTransform);
             Assert.Same(crate, PhysicsLib.PredictiveSphereCast(source, beside, beside + END, 0.5f, Vector3.zero).hitTransform);
             Assert.Same(crate, PhysicsLib.PredictiveCapsuleCast(source, beside, beside + END, 0.2f, new Vector3(0, 3, 0), new Vector3(0.6f, 0, 0), Vector3.zero).hitTransform);
+            Assert.Same(crate, PhysicsLib.PredictiveCapsuleCast(source, beside, beside + END, 0.2f, new Vector3(0, 3, 0), new Vector3(0.6f, 0, 0), new Vector3(0, 0, 2)).hitTransform);
+            Assert.Same(crate, PhysicsLib.PredictiveRayCast<BoxCollider>(source, START, END, Vector3.zero).hitTransform);
+            Assert.Same(crate, PhysicsLib.RegressiveRayCast<BoxCollider>(source, new Vector3(0, 0, 2), END).hitTransform);
             Assert.Same(crate, PhysicsLib.RegressiveSphereCast(source, START, END, 0.5f).hitTransform);
             Assert.Same(crate, PhysicsLib.PredictiveMultiRayCast(source, beside, beside + END, new Vector3[] { START }).hitTransform);
         }
