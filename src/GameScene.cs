@@ -4,7 +4,6 @@ public class GameScene : Scene
 {
     private const string GAME_MANAGER_NAME = "GameManager";
 
-    private bool m_hasInitialized;
     private GameObject m_gameManagerObj;
     private GameManager m_gameManager;
 
