@@ -17,8 +17,8 @@ public class HamsterManager : Manager {
     Hamster m_rightHamster = null;
     Hamster m_leftHamster = null;
 
-    GameObject m_hL = null;
-    GameObject m_hR = null;
+    GameObject m_leftHamsterObj = null;
+    GameObject m_rightHamsterObj = null;
 
     void Awake()
     {
@@ -30,11 +30,11 @@ public class HamsterManager : Manager {
 
     public override void Initialize()
     {
-        m_hL = null;
-        // The names are crossed: the "LeftHamster" object backs Right and is created with m_hL,
-        // while "RightHamster" backs Left and uses m_hR. HasInitialized and DisposeManager rely on
-        // this exact pairing.
-        m_rightHamster = ResourceLib.CreateManager<Hamster>(ref m_hL, "LeftHamster");
+        m_leftHamsterObj = null;
+        // The names are crossed: the "LeftHamster" object backs Right and is held in
+        // m_leftHamsterObj, while "RightHamster" backs Left and is held in m_rightHamsterObj.
+        // HasInitialized and DisposeManager rely on this exact pairing.
+        m_rightHamster = ResourceLib.CreateManager<Hamster>(ref m_leftHamsterObj, "LeftHamster");
         // AddUnit must come before Initialize so that UpdateManager, which walks m_listManagers,
         // reaches this hamster.
         AddUnit(m_rightHamster);
@@ -42,8 +42,8 @@ public class HamsterManager : Manager {
 
         m_rightHamster.transform.localPosition = new Vector3(0, 0, 0);
 
-        m_hR = null;
-        m_leftHamster = ResourceLib.CreateManager<Hamster>(ref m_hR, "RightHamster");
+        m_rightHamsterObj = null;
+        m_leftHamster = ResourceLib.CreateManager<Hamster>(ref m_rightHamsterObj, "RightHamster");
         AddUnit(m_leftHamster);
         m_leftHamster.Initialize();
         // The second hamster is placed 363 units along x from the first, so the pair stand side by
@@ -68,8 +68,8 @@ public class HamsterManager : Manager {
 
     public override bool HasInitialized()
     {
-        if (m_hL == null) return false;
-        if (m_hR == null) return false;
+        if (m_leftHamsterObj == null) return false;
+        if (m_rightHamsterObj == null) return false;
 
         if (m_rightHamster == null) return false;
         if (m_leftHamster == null) return false;
@@ -85,8 +85,8 @@ public class HamsterManager : Manager {
     {
         m_rightHamster = null;
         m_leftHamster = null;
-        ResourceLib.SafeDestroy(ref m_hL);
-        ResourceLib.SafeDestroy(ref m_hR);
+        ResourceLib.SafeDestroy(ref m_leftHamsterObj);
+        ResourceLib.SafeDestroy(ref m_rightHamsterObj);
     }
 
     public void Hide()

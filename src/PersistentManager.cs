@@ -99,7 +99,7 @@ public class PersistentManager : Manager
 
     private void _CreateSoundManager()
     {
-        SoundManager manager = (SoundManager) ResourceLib.CreateManager<SoundManager>(ref m_soundManagerObj, SOUND_MANAGER_NAME);
+        SoundManager manager = ResourceLib.CreateManager<SoundManager>(ref m_soundManagerObj, SOUND_MANAGER_NAME);
         manager.Initialize();
         // Applies the saved music and effects toggles once, right after the sound manager is
         // initialized.
@@ -111,7 +111,7 @@ public class PersistentManager : Manager
 
     private void _CreateAdManager()
     {
-        AdManager manager = (AdManager) ResourceLib.CreateManager<AdManager>(ref m_adManagerObj, AD_MANAGER_NAME);
+        AdManager manager = ResourceLib.CreateManager<AdManager>(ref m_adManagerObj, AD_MANAGER_NAME);
         manager.Initialize();
         AddUnit(manager);
     }
@@ -132,7 +132,7 @@ public class PersistentManager : Manager
 
     private void _CreateAnalogSticksManager()
     {
-        AnalogSticksManager manager = (AnalogSticksManager)
+        AnalogSticksManager manager =
             ResourceLib.CreateManager<AnalogSticksManager>(
                 ref m_analogSticksManagerObj, 
                 ANALOG_STICKS_MANAGER_NAME);

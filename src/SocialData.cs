@@ -36,9 +36,7 @@ public class SocialData	// Keep data outside of the classes that use them,
 	/// <param name="data">Data.</param>
 	public static string ToKey(Leaderboard data)
 	{
-		Leaderboard d = data;
-		
-		switch (d) {
+		switch (data) {
 		case Leaderboard.Survival:
 			// Returns the name of a key, not the platform ID itself.
 			return "LEADERBOARD_SURVIVAL_ID";
@@ -55,9 +53,7 @@ public class SocialData	// Keep data outside of the classes that use them,
 	/// <param name="data">Data.</param>
 	public static string ToKey(Achievement data)
 	{
-		Achievement a = data;
-		
-		switch (a) {
+		switch (data) {
 		case Achievement.Yay:
 			return "ACHIEVEMENT_YAY_ID";
 		case Achievement.Hurray:

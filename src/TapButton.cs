@@ -14,7 +14,7 @@ public class TapButton : Button
     private TapDelegate m_onTapEndDelegate;
     private ParamDelegate m_paramDelegate;
 
-    protected float m_tapAnimDuration = 0.05f;
+    protected float m_tapAnimDuration = DEFAULT_TAP_TIME;
     protected float m_tapAnimTimer = -1.0f;
     protected float m_tapAnimMultiplier = 1.0f;
 
@@ -76,7 +76,7 @@ public class TapButton : Button
         if (m_tapAnimTimer != -1.0f)
         {
             m_tapAnimTimer += deltaTime * m_tapAnimMultiplier;
-            float ratio = m_tapAnimTimer / (m_tapAnimDuration);
+            float ratio = m_tapAnimTimer / m_tapAnimDuration;
             // Mathf.Lerp clamps the ratio, so overshoot past either end stays at 1.0 or 1.1.
             float tapScale = Mathf.Lerp(1.0f, ON_TAP_SCALE, ratio);
             m_scaler.Scale(tapScale);

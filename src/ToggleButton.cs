@@ -53,6 +53,6 @@ public class ToggleButton : TapButton
             return;
         }
 
-        m_spriteRenderer.sprite = (m_toggle ? (m_enabledSprite) : (m_disabledSprite));
+        m_spriteRenderer.sprite = m_toggle ? m_enabledSprite : m_disabledSprite;
     }
 }

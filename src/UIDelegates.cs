@@ -19,8 +19,7 @@ public static class UIDelegates
             return;
         }
 
-        CalibrationScene calibrationScene = new CalibrationScene();
-        SceneManager.Instance.SetCurrentSceneChild(calibrationScene);
+        SceneManager.Instance.SetCurrentSceneChild(new CalibrationScene());
     }
 
     /// <summary>

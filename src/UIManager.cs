@@ -167,7 +167,7 @@ public class UIManager : MonoBehaviour
     {
         if (currButton == null && Camera.main != null)
         {
-            Vector3 newPosition = Camera.main.ScreenToWorldPoint((position));
+            Vector3 newPosition = Camera.main.ScreenToWorldPoint(position);
             Collider2D[] colliders = Physics2D.OverlapPointAll((Vector2)newPosition);
 
             foreach (Collider2D col in colliders)
