@@ -121,8 +121,8 @@ public class AnalogSticksManager : Manager {
         {
             // Unlike the two properties above there is no null check here, so this must only be
             // read after both sticks are created.
-            return !(m_leftScreenStick.DetectedRotation == Analogstick.RotationDirection.NONE) && 
-                !(m_rightScreenStick.DetectedRotation == Analogstick.RotationDirection.NONE);
+            return m_leftScreenStick.DetectedRotation != Analogstick.RotationDirection.NONE && 
+                m_rightScreenStick.DetectedRotation != Analogstick.RotationDirection.NONE;
         }
     }
 

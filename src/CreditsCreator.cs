@@ -166,13 +166,13 @@ public class CreditsCreator : MonoBehaviour
             groupObj.transform.localPosition = _GetTransformLocalPosition(m_lineIndex, m_characterSize);
 
             // Zero means the group has no members, so it takes only its own title line.
-            float f = m_groupList[i].LastMemberYPosition;
-            if (f != 0.0f)
+            float lastMemberY = m_groupList[i].LastMemberYPosition;
+            if (lastMemberY != 0.0f)
             {
                 // Skips past the member lines, rounding up to whole group lines. In the sample,
                 // the group is at -63.75 and its last member at -52.5, giving -116.25. That rounds
                 // up to index 4, and the increment below moves it to 5.
-                m_lineIndex = _GetLineIndex(groupObj.transform.localPosition.y + f, m_characterSize);
+                m_lineIndex = _GetLineIndex(groupObj.transform.localPosition.y + lastMemberY, m_characterSize);
             }
             
             m_lineIndex++;
@@ -205,7 +205,7 @@ public class CreditsCreator : MonoBehaviour
     /// </summary>
     private Vector3 _GetTransformLocalPosition(int lineIndex, float characterSize)
     {
-        float newYPos = (float)lineIndex * (-1.0f) * (0.125f) * ((45.0f * characterSize) + 30.0f + m_additionalLineSpacing);
+        float newYPos = lineIndex * (-1.0f) * (0.125f) * ((45.0f * characterSize) + 30.0f + m_additionalLineSpacing);
         return new Vector3(0, newYPos, 0);
     }
 
@@ -273,17 +273,17 @@ public class CreditsCreator : MonoBehaviour
     /// </summary>
     private void _ChangeAlpha(TextMesh text)
     {
-        Vector2 f = _GetUIScreenPosition(text.transform.position);
-        if (f.y < Screen.height * SCREEN_START_FADE)
+        Vector2 screenPos = _GetUIScreenPosition(text.transform.position);
+        if (screenPos.y < Screen.height * SCREEN_START_FADE)
         {
             return;
         }
         
         Color c = text.color;
         // With Screen.height 1000, y 700 gives alpha 0.5 and y 800 gives 0.
-        if (f.y < Screen.height * SCREEN_END_FADE)
+        if (screenPos.y < Screen.height * SCREEN_END_FADE)
         {
-            c.a = (1.0f - ((1.0f / (Screen.height * (1.0f - SCREEN_END_FADE))) * (f.y - Screen.height * SCREEN_START_FADE)));
+            c.a = (1.0f - ((1.0f / (Screen.height * (1.0f - SCREEN_END_FADE))) * (screenPos.y - Screen.height * SCREEN_START_FADE)));
         }
         else
         {
@@ -309,12 +309,12 @@ public class CreditsCreator : MonoBehaviour
     /// </summary>
     private Vector2 _GetUIScreenPosition(Vector3 worldPosition)
     {
-        Vector2 f = Vector2.zero;
+        Vector2 screenPos = Vector2.zero;
         if (m_uiCamera != null)
         {           
-            f = m_uiCamera.WorldToScreenPoint(worldPosition);
+            screenPos = m_uiCamera.WorldToScreenPoint(worldPosition);
         }
-        return f;
+        return screenPos;
     }
 
     /// <summary>
@@ -422,7 +422,7 @@ public class CreditsCreator : MonoBehaviour
         /// </summary>
         private Vector3 _GetTransformLocalPosition(int lineIndex, float characterSize)
         {
-            float newYPos = (float)lineIndex * (-1.0f) * (0.125f) * ((45.0f * characterSize) + 30.0f + CreditsCreator.Instance.m_additionalLineSpacing);
+            float newYPos = lineIndex * (-1.0f) * (0.125f) * ((45.0f * characterSize) + 30.0f + CreditsCreator.Instance.m_additionalLineSpacing);
             return new Vector3(0, newYPos, 0);
         }
 

@@ -17,7 +17,7 @@ public class CreditsScene : Scene
     private GameObject m_creditsObj;
     private Camera m_uiCamera;
     private Transform m_creditsText;
-    private BackButtonHandler m_bacButtonH;
+    private BackButtonHandler m_backButtonHandler;
 
     /// <summary>
     /// States advance in declaration order up to Running; Closing and Destroy are entered only
@@ -153,7 +153,7 @@ public class CreditsScene : Scene
         if (CurtainManager.Instance.IsAnimating)
             return;
 
-        m_bacButtonH.UpdateHandler(dt);
+        m_backButtonHandler.UpdateHandler(dt);
 
         if (Input.GetKeyDown(KeyCode.Escape))
         {
@@ -328,14 +328,14 @@ public class CreditsScene : Scene
         obj.transform.position = pos;
         obj.transform.localScale = m_scale;
 
-        m_bacButtonH = obj.GetComponent<BackButtonHandler>();
+        m_backButtonHandler = obj.GetComponent<BackButtonHandler>();
 
-        if (m_bacButtonH == null)
-            m_bacButtonH = obj.gameObject.AddComponent<BackButtonHandler>();
+        if (m_backButtonHandler == null)
+            m_backButtonHandler = obj.gameObject.AddComponent<BackButtonHandler>();
 
-        m_bacButtonH.Initialize();
+        m_backButtonHandler.Initialize();
         // Initialize has added a TapButton to the object if it had none.
-        m_bacButtonH.GetComponent<TapButton>().SetEndDelegate(_CloseScene);
+        m_backButtonHandler.GetComponent<TapButton>().SetEndDelegate(_CloseScene);
     }
 
     /// <summary>

@@ -60,13 +60,13 @@ public class SettingsScreenManager : Manager
 
     private bool m_hasInitialized = false;
     private GameObject m_settingsObj  = null;
-    private BGMButtonHandler m_bgmButtonH       = null;
-    private SFXButtonHandler m_sfxButtonH   = null;
-    private CalibrateButtonHandler m_calButtonH = null;
-    private CreditsButtonHandler m_creButtonH   = null;
-    private BackButtonHandler m_bacButtonH      = null;
-    private EULAButtonHandler m_eulaButtonH     = null;
-    private PPButtonHandler m_ppButtonH         = null;
+    private BGMButtonHandler m_bgmButtonHandler       = null;
+    private SFXButtonHandler m_sfxButtonHandler   = null;
+    private CalibrateButtonHandler m_calibrateButtonHandler = null;
+    private CreditsButtonHandler m_creditsButtonHandler   = null;
+    private BackButtonHandler m_backButtonHandler      = null;
+    private EULAButtonHandler m_eulaButtonHandler     = null;
+    private PPButtonHandler m_ppButtonHandler         = null;
 
     // -------------------------------------------------------------------------
 	// Public Methods
@@ -127,38 +127,38 @@ public class SettingsScreenManager : Manager
         }
 
         // Perform main logic.
-        if (m_calButtonH != null)
+        if (m_calibrateButtonHandler != null)
         {
-            m_calButtonH.UpdateHandler(dt);
+            m_calibrateButtonHandler.UpdateHandler(dt);
         }
 
-        if (m_creButtonH != null)
+        if (m_creditsButtonHandler != null)
         {
-            m_creButtonH.UpdateHandler(dt);
+            m_creditsButtonHandler.UpdateHandler(dt);
         }
 
-        if (m_bgmButtonH != null)
+        if (m_bgmButtonHandler != null)
         {
-            m_bgmButtonH.UpdateHandler(dt);
+            m_bgmButtonHandler.UpdateHandler(dt);
         }
         
-        if (m_sfxButtonH != null)
+        if (m_sfxButtonHandler != null)
         {
-            m_sfxButtonH.UpdateHandler(dt);
+            m_sfxButtonHandler.UpdateHandler(dt);
         }
 
-        if (m_bacButtonH != null)
+        if (m_backButtonHandler != null)
         {
-            m_bacButtonH.UpdateHandler(dt);
+            m_backButtonHandler.UpdateHandler(dt);
         }
         
-        if (m_ppButtonH != null)
+        if (m_ppButtonHandler != null)
         {
-            m_ppButtonH.UpdateHandler(dt);
+            m_ppButtonHandler.UpdateHandler(dt);
         }
-        if (m_eulaButtonH != null)
+        if (m_eulaButtonHandler != null)
         {
-            m_eulaButtonH.UpdateHandler(dt);
+            m_eulaButtonHandler.UpdateHandler(dt);
         }
         
         // Back key.
@@ -231,132 +231,132 @@ public class SettingsScreenManager : Manager
     private void _DisposeManager()
     {
         // for garbage collection
-    m_sfxButtonH     = null;
-    m_bgmButtonH     = null;
-    m_calButtonH = null;
-    m_creButtonH = null;
-    m_bacButtonH     = null;
-    m_eulaButtonH    = null;
-    m_ppButtonH      = null;
+    m_sfxButtonHandler     = null;
+    m_bgmButtonHandler     = null;
+    m_calibrateButtonHandler = null;
+    m_creditsButtonHandler = null;
+    m_backButtonHandler     = null;
+    m_eulaButtonHandler    = null;
+    m_ppButtonHandler      = null;
     }
 
     private void _CreateBGMButton()
     {
         // initialize only
-        Transform BGM_OBJ = m_settingsObj.transform.FindChild(BGM_BUTTON_NAME);
-        if (BGM_OBJ == null)
+        Transform bgmButtonTransform = m_settingsObj.transform.FindChild(BGM_BUTTON_NAME);
+        if (bgmButtonTransform == null)
         {
             GameObject bgmButtonObj = new GameObject(BGM_BUTTON_NAME);
             bgmButtonObj.transform.parent = transform;
-            BGM_OBJ = bgmButtonObj.transform;
+            bgmButtonTransform = bgmButtonObj.transform;
         }
         // z is zeroed after conversion so the element lies on the UI plane whatever the camera's
         // depth.
         Vector3 vBGM = UIManager.Instance.UICamera.ScreenToWorldPoint(BGM_SCREEN_POS);
         vBGM.z = 0f;
-        BGM_OBJ.transform.position = vBGM;
-        BGM_OBJ.transform.localScale = m_scale;
+        bgmButtonTransform.position = vBGM;
+        bgmButtonTransform.localScale = m_scale;
 
         // Reuses a handler already on the prefab child and adds one only if none exists, so setup
         // never stacks two handlers.
-        m_bgmButtonH = BGM_OBJ.GetComponent<BGMButtonHandler>();
-        if (m_bgmButtonH == null)
+        m_bgmButtonHandler = bgmButtonTransform.GetComponent<BGMButtonHandler>();
+        if (m_bgmButtonHandler == null)
         {
-            m_bgmButtonH = BGM_OBJ.gameObject.AddComponent<BGMButtonHandler>();
+            m_bgmButtonHandler = bgmButtonTransform.gameObject.AddComponent<BGMButtonHandler>();
         }
-        m_bgmButtonH.Initialize();
+        m_bgmButtonHandler.Initialize();
     }
 
     private void _CreateSFXButton()
     {
         // initialize only
-        Transform SFX_OBJ = m_settingsObj.transform.FindChild(SFX_BUTTON_NAME);
-        if (SFX_OBJ == null)
+        Transform sfxButtonTransform = m_settingsObj.transform.FindChild(SFX_BUTTON_NAME);
+        if (sfxButtonTransform == null)
         {
-            GameObject SFXButtonObj = new GameObject(SFX_BUTTON_NAME);
-            SFXButtonObj.transform.parent = transform;
-            SFX_OBJ = SFXButtonObj.transform;
+            GameObject sfxButtonObj = new GameObject(SFX_BUTTON_NAME);
+            sfxButtonObj.transform.parent = transform;
+            sfxButtonTransform = sfxButtonObj.transform;
         }
         Vector3 vSFX = UIManager.Instance.UICamera.ScreenToWorldPoint(SFX_SCREEN_POS);
         vSFX.z = 0f;
-        SFX_OBJ.transform.position = vSFX;
-        SFX_OBJ.transform.localScale = m_scale;
+        sfxButtonTransform.position = vSFX;
+        sfxButtonTransform.localScale = m_scale;
 
-        m_sfxButtonH = SFX_OBJ.GetComponent<SFXButtonHandler>();
-        if (m_sfxButtonH == null)
+        m_sfxButtonHandler = sfxButtonTransform.GetComponent<SFXButtonHandler>();
+        if (m_sfxButtonHandler == null)
         {
-            m_sfxButtonH = SFX_OBJ.gameObject.AddComponent<SFXButtonHandler>();
+            m_sfxButtonHandler = sfxButtonTransform.gameObject.AddComponent<SFXButtonHandler>();
         }
-        m_sfxButtonH.Initialize();
+        m_sfxButtonHandler.Initialize();
     }
 
     private void _CreateCalibrateButton()
     {
         // initialize only
-        Transform CALIBRATE_OBJ = m_settingsObj.transform.FindChild(CALIBRATE_BUTTON_NAME);
-        if (CALIBRATE_OBJ == null)
+        Transform calibrateButtonTransform = m_settingsObj.transform.FindChild(CALIBRATE_BUTTON_NAME);
+        if (calibrateButtonTransform == null)
         {
-            GameObject cALButtonObj = new GameObject(CALIBRATE_BUTTON_NAME);
-            cALButtonObj.transform.parent = transform;
-            CALIBRATE_OBJ = cALButtonObj.transform;
+            GameObject calibrateButtonObj = new GameObject(CALIBRATE_BUTTON_NAME);
+            calibrateButtonObj.transform.parent = transform;
+            calibrateButtonTransform = calibrateButtonObj.transform;
         }
         Vector3 vCAL = UIManager.Instance.UICamera.ScreenToWorldPoint(CALIBRATE_SCREEN_POS);
         vCAL.z = 0f;
-        CALIBRATE_OBJ.transform.position = vCAL;
-        CALIBRATE_OBJ.transform.localScale = m_scale;
+        calibrateButtonTransform.position = vCAL;
+        calibrateButtonTransform.localScale = m_scale;
 
-        m_calButtonH = CALIBRATE_OBJ.GetComponent<CalibrateButtonHandler>();
-        if (m_calButtonH == null)
+        m_calibrateButtonHandler = calibrateButtonTransform.GetComponent<CalibrateButtonHandler>();
+        if (m_calibrateButtonHandler == null)
         {
-            m_calButtonH = CALIBRATE_OBJ.gameObject.AddComponent<CalibrateButtonHandler>();
+            m_calibrateButtonHandler = calibrateButtonTransform.gameObject.AddComponent<CalibrateButtonHandler>();
         }
-        m_calButtonH.Initialize();
+        m_calibrateButtonHandler.Initialize();
     }
 
     private void _CreateCreditsButton()
     {
         // initialize only
-        Transform CREDITS_OBJ = m_settingsObj.transform.FindChild(CREDITS_BUTTON_NAME);
-        if (CREDITS_OBJ == null)
+        Transform creditsButtonTransform = m_settingsObj.transform.FindChild(CREDITS_BUTTON_NAME);
+        if (creditsButtonTransform == null)
         {
-            GameObject CREDITSButtonObj = new GameObject(CREDITS_BUTTON_NAME);
-            CREDITSButtonObj.transform.parent = transform;
-            CREDITS_OBJ = CREDITSButtonObj.transform;
+            GameObject creditsButtonObj = new GameObject(CREDITS_BUTTON_NAME);
+            creditsButtonObj.transform.parent = transform;
+            creditsButtonTransform = creditsButtonObj.transform;
         }
         Vector3 vCREDITS = UIManager.Instance.UICamera.ScreenToWorldPoint(CREDITS_SCREEN_POS);
         vCREDITS.z = 0f;
-        CREDITS_OBJ.transform.position = vCREDITS;
-        CREDITS_OBJ.transform.localScale = m_scale;
+        creditsButtonTransform.position = vCREDITS;
+        creditsButtonTransform.localScale = m_scale;
 
-        m_creButtonH = CREDITS_OBJ.GetComponent<CreditsButtonHandler>();
-        if (m_creButtonH == null)
+        m_creditsButtonHandler = creditsButtonTransform.GetComponent<CreditsButtonHandler>();
+        if (m_creditsButtonHandler == null)
         {
-            m_creButtonH = CREDITS_OBJ.gameObject.AddComponent<CreditsButtonHandler>();
+            m_creditsButtonHandler = creditsButtonTransform.gameObject.AddComponent<CreditsButtonHandler>();
         }
-        m_creButtonH.Initialize();
+        m_creditsButtonHandler.Initialize();
     }
 
     private void _CreateBackButton()
     {
         // initialize only
-        Transform BACK_OBJ = m_settingsObj.transform.FindChild(BACK_BUTTON_NAME);
-        if (BACK_OBJ == null)
+        Transform backButtonTransform = m_settingsObj.transform.FindChild(BACK_BUTTON_NAME);
+        if (backButtonTransform == null)
         {
-            GameObject bACKButtonObj = new GameObject(BACK_BUTTON_NAME);
-            bACKButtonObj.transform.parent = transform;
-            BACK_OBJ = bACKButtonObj.transform;
+            GameObject backButtonObj = new GameObject(BACK_BUTTON_NAME);
+            backButtonObj.transform.parent = transform;
+            backButtonTransform = backButtonObj.transform;
         }
         Vector3 vBACK = UIManager.Instance.UICamera.ScreenToWorldPoint(BACK_SCREEN_POS);
         vBACK.z = 0f;
-        BACK_OBJ.transform.position = vBACK;
-        BACK_OBJ.transform.localScale = m_scale;
+        backButtonTransform.position = vBACK;
+        backButtonTransform.localScale = m_scale;
 
-        m_bacButtonH = BACK_OBJ.GetComponent<BackButtonHandler>();
-        if (m_bacButtonH == null)
+        m_backButtonHandler = backButtonTransform.GetComponent<BackButtonHandler>();
+        if (m_backButtonHandler == null)
         {
-            m_bacButtonH = BACK_OBJ.gameObject.AddComponent<BackButtonHandler>();
+            m_backButtonHandler = backButtonTransform.gameObject.AddComponent<BackButtonHandler>();
         }
-        m_bacButtonH.Initialize();
+        m_backButtonHandler.Initialize();
     }
 
     /// <summary>
@@ -365,63 +365,63 @@ public class SettingsScreenManager : Manager
     private void _CreateOptionsBanner()
     {
         // initialize only
-        Transform OPTIONS = m_settingsObj.transform.FindChild(OPTIONS_NAME);
-        if (OPTIONS == null)
+        Transform optionsTransform = m_settingsObj.transform.FindChild(OPTIONS_NAME);
+        if (optionsTransform == null)
         {
             GameObject optionsObj = new GameObject(OPTIONS_NAME);
             optionsObj.transform.parent = transform;
-            OPTIONS = optionsObj.transform;
+            optionsTransform = optionsObj.transform;
         }
         Vector3 vOPTIONS = UIManager.Instance.UICamera.ScreenToWorldPoint(OPTIONS_SCREEN_POS);
         vOPTIONS.z = 0f;
-        OPTIONS.transform.position = vOPTIONS;
+        optionsTransform.position = vOPTIONS;
 
-        OPTIONS.transform.localScale = m_scale;
+        optionsTransform.localScale = m_scale;
         }
 
     private void _CreateEulaButton()
     {
         // initialize only
-        Transform EULA_OBJ = m_settingsObj.transform.FindChild(EULA_BUTTON_NAME);
-        if (EULA_OBJ == null)
+        Transform eulaButtonTransform = m_settingsObj.transform.FindChild(EULA_BUTTON_NAME);
+        if (eulaButtonTransform == null)
         {
-            GameObject EULAButtonObj = new GameObject(EULA_BUTTON_NAME);
-            EULAButtonObj.transform.parent = transform;
-            EULA_OBJ = EULAButtonObj.transform;
+            GameObject eulaButtonObj = new GameObject(EULA_BUTTON_NAME);
+            eulaButtonObj.transform.parent = transform;
+            eulaButtonTransform = eulaButtonObj.transform;
         }
         Vector3 vEULA = UIManager.Instance.UICamera.ScreenToWorldPoint(EULA_SCREEN_POS);
         vEULA.z = 0f;
-        EULA_OBJ.transform.position = vEULA;
-        EULA_OBJ.transform.localScale = m_scale;
+        eulaButtonTransform.position = vEULA;
+        eulaButtonTransform.localScale = m_scale;
 
-        m_eulaButtonH = EULA_OBJ.GetComponent<EULAButtonHandler>();
-        if (m_eulaButtonH == null)
+        m_eulaButtonHandler = eulaButtonTransform.GetComponent<EULAButtonHandler>();
+        if (m_eulaButtonHandler == null)
         {
-            m_eulaButtonH = EULA_OBJ.gameObject.AddComponent<EULAButtonHandler>();
+            m_eulaButtonHandler = eulaButtonTransform.gameObject.AddComponent<EULAButtonHandler>();
         }
-        m_eulaButtonH.Initialize();
+        m_eulaButtonHandler.Initialize();
     }
 
     private void _CreatePolicyButton()
     {
         // initialize only
-        Transform POLICY_OBJ = m_settingsObj.transform.FindChild(POLICY_BUTTON_NAME);
-        if (POLICY_OBJ == null)
+        Transform policyButtonTransform = m_settingsObj.transform.FindChild(POLICY_BUTTON_NAME);
+        if (policyButtonTransform == null)
         {
-            GameObject PPButtonObj = new GameObject(POLICY_BUTTON_NAME);
-            PPButtonObj.transform.parent = transform;
-            POLICY_OBJ = PPButtonObj.transform;
+            GameObject policyButtonObj = new GameObject(POLICY_BUTTON_NAME);
+            policyButtonObj.transform.parent = transform;
+            policyButtonTransform = policyButtonObj.transform;
         }
         Vector3 vPOLICY = UIManager.Instance.UICamera.ScreenToWorldPoint(POLICY_SCREEN_POS);
         vPOLICY.z = 0f;
-        POLICY_OBJ.transform.position = vPOLICY;
-        POLICY_OBJ.transform.localScale = m_scale;
+        policyButtonTransform.position = vPOLICY;
+        policyButtonTransform.localScale = m_scale;
 
-        m_ppButtonH = POLICY_OBJ.GetComponent<PPButtonHandler>();
-        if (m_ppButtonH == null)
+        m_ppButtonHandler = policyButtonTransform.GetComponent<PPButtonHandler>();
+        if (m_ppButtonHandler == null)
         {
-            m_ppButtonH = POLICY_OBJ.gameObject.AddComponent<PPButtonHandler>();
+            m_ppButtonHandler = policyButtonTransform.gameObject.AddComponent<PPButtonHandler>();
         }
-        m_ppButtonH.Initialize();
+        m_ppButtonHandler.Initialize();
     }
 }

@@ -108,12 +108,9 @@ public class SoundBase : MonoBehaviour
 	/// <param name="soundID">Sound ID</param>
 	private string _SoundIdToPrefabName(SoundFile soundID)
 	{
-		int typeSoundConvention 	=	soundID.SoundType;
-		int numRepresentation 		=	soundID.SoundIndex;
-		
 		// SoundType indexes m_categoryConvention, so it must be 0 to 3 in SoundType order; type
 		// SFX, index 10 gives "se010".
-		return String.Format(m_categoryConvention[typeSoundConvention], numRepresentation);
+		return String.Format(m_categoryConvention[soundID.SoundType], soundID.SoundIndex);
 	}
 
 	/// <summary>
@@ -125,8 +122,7 @@ public class SoundBase : MonoBehaviour
 	{
 		// Loads twice; a missing prefab is logged and kept as a null slot, not a failure.
 		if (Resources.Load(AUDIO_PREFAB_PATH + prefabName) as GameObject != null) {
-			GameObject currBGPrefab = Resources.Load(AUDIO_PREFAB_PATH + prefabName) as GameObject;
-			return currBGPrefab;
+			return Resources.Load(AUDIO_PREFAB_PATH + prefabName) as GameObject;
 		}
 		else {
 			Debug.LogError("Audio prefab with the name of " + prefabName + " doesn't exists.");
@@ -170,22 +166,22 @@ public class SoundBase : MonoBehaviour
 		GameObject currAudioPrefab = m_audioPrefabs[audioPrefabIndex];
 		
 		if (currAudioPrefab != null) {				// Check whether the prefab has been loaded
-			GameObject bgObject = Instantiate(currAudioPrefab) as GameObject;
+			GameObject soundObject = Instantiate(currAudioPrefab) as GameObject;
 			
 			// Initial volume follows the SFX toggle, so sounds created while muted start silent.
-			if (bgObject.GetComponent<AudioSource>() != null) {		// Set volume to be zero in case sound is toggled off
+			if (soundObject.GetComponent<AudioSource>() != null) {		// Set volume to be zero in case sound is toggled off
 				if (SoundManager.Instance.ToggleSFX) {
-					bgObject.GetComponent<AudioSource>().volume = SFX_INITIAL_VOLUME;
+					soundObject.GetComponent<AudioSource>().volume = SFX_INITIAL_VOLUME;
 				}
 				else {
-					bgObject.GetComponent<AudioSource>().volume = 0.0f;
+					soundObject.GetComponent<AudioSource>().volume = 0.0f;
 				}
 			}
 			
-			bgObject.AddComponent<InGameSoundObject>().InitSoundObject(currAudioPrefab, playType, timeToStart);	// Adds the IngameSoundObject script and initialize it
+			soundObject.AddComponent<InGameSoundObject>().InitSoundObject(currAudioPrefab, playType, timeToStart);	// Adds the IngameSoundObject script and initialize it
 			// Tracked so pause, resume, toggle and clear reach every live sound object.
-			m_soundObjectList.Add(bgObject);											// and adds it to the list
-			return bgObject.GetComponent<InGameSoundObject>();
+			m_soundObjectList.Add(soundObject);											// and adds it to the list
+			return soundObject.GetComponent<InGameSoundObject>();
 		}
 		else {
 			Debug.LogWarning("Audio prefab does not exist, you may have inputted the wrong index in GameSoundManager script");

@@ -36,7 +36,7 @@ public class TitleScreenManager : Manager
     private TapButton m_leaderboardsButton;
     private TextMesh m_highScoreText;
 
-    private float m_smoothStepTimeElapsed = 0;
+    private float m_smoothStepProgress = 0;
 
     /// <summary>
     /// Screen-space points, read once when the object is built. The hidden logo sits one screen
@@ -146,16 +146,16 @@ public class TitleScreenManager : Manager
 
         if (m_titleSceneObj != null)
         {
-            Transform hs = m_titleSceneObj.transform.FindChild("Root/Logo Root/title_logo/title_score/Text");
+            Transform scoreText = m_titleSceneObj.transform.FindChild("Root/Logo Root/title_logo/title_score/Text");
 
-            if (hs != null)
+            if (scoreText != null)
             {
-                MeshRenderer mr = hs.GetComponent<MeshRenderer>();
-                if (mr != null)
+                MeshRenderer scoreRenderer = scoreText.GetComponent<MeshRenderer>();
+                if (scoreRenderer != null)
                 {
                     // Puts the score text on the title's sorting layer so it draws with the logo.
-                    mr.sortingLayerName = "6-Title";
-                    mr.sortingOrder = 5;
+                    scoreRenderer.sortingLayerName = "6-Title";
+                    scoreRenderer.sortingOrder = 5;
                 }
             }
         }
@@ -446,7 +446,7 @@ public class TitleScreenManager : Manager
 
     private void _StartHideAnimation() {
         if (m_currentState == State.SHOWN) {
-            m_smoothStepTimeElapsed = 0;
+            m_smoothStepProgress = 0;
             m_currentAnimationPosition = m_logoRoot.position;
             m_lastAnimationPosition = m_currentAnimationPosition;
             m_destinationAnimationPosition = _GetUIWorldPosition(LOGO_HIDDEN_POSITION);
@@ -466,8 +466,8 @@ public class TitleScreenManager : Manager
         if (m_currentState == State.HIDING) {
             // Normalised progress takes 1.2 s to reach 1. At 60 fps that is about 0.0139 per
             // frame, or roughly 72 frames.
-            m_smoothStepTimeElapsed += (deltaTime / ANIMATION_DURATION);
-            m_currentAnimationPosition.y = Mathf.SmoothStep(m_lastAnimationPosition.y, m_destinationAnimationPosition.y, m_smoothStepTimeElapsed);
+            m_smoothStepProgress += (deltaTime / ANIMATION_DURATION);
+            m_currentAnimationPosition.y = Mathf.SmoothStep(m_lastAnimationPosition.y, m_destinationAnimationPosition.y, m_smoothStepProgress);
             m_logoRoot.position = m_currentAnimationPosition;
         }
     }
@@ -483,7 +483,7 @@ public class TitleScreenManager : Manager
                 m_titleSceneObj.SetActive(true);
             }
 
-            m_smoothStepTimeElapsed = 0;
+            m_smoothStepProgress = 0;
             m_currentAnimationPosition = m_logoRoot.position;
             m_lastAnimationPosition = m_currentAnimationPosition;
             m_destinationAnimationPosition = _GetUIWorldPosition(LOGO_SHOWN_POSITION);
@@ -512,8 +512,8 @@ public class TitleScreenManager : Manager
         }
 
         if (m_currentState == State.SHOWING) {
-            m_smoothStepTimeElapsed += (deltaTime / ANIMATION_DURATION);
-            m_currentAnimationPosition.y = Mathf.SmoothStep(m_lastAnimationPosition.y, m_destinationAnimationPosition.y, m_smoothStepTimeElapsed);
+            m_smoothStepProgress += (deltaTime / ANIMATION_DURATION);
+            m_currentAnimationPosition.y = Mathf.SmoothStep(m_lastAnimationPosition.y, m_destinationAnimationPosition.y, m_smoothStepProgress);
             m_logoRoot.position = m_currentAnimationPosition;
         }
     }
