@@ -69,21 +69,21 @@ public class Analogstick
 		Vector2 position = m_centerPosition;
 		
 		// Default value of -0.1 just in case we have 0 inputs.
-		float largestDistanceSqrd = -0.1f;
+		float largestDistance = -0.1f;
         // Picks the touch farthest from the centre; with no touches the stick centre is used with
         // distance -0.1.
         foreach (Vector2 input in touchInputs)
         {
-            float distSqrd = _DistanceFromCenter(input);
+            float distance = _DistanceFromCenter(input);
 
-            if (distSqrd> largestDistanceSqrd)
+            if (distance > largestDistance)
             {
-                largestDistanceSqrd = distSqrd;
+                largestDistance = distance;
                 position = input;
             }
         }
 
-        return _CalculatePosition(position, largestDistanceSqrd);
+        return _CalculatePosition(position, largestDistance);
     }
 
     public void ResetVariables(Vector2 centerPosition, float radius)
@@ -133,7 +133,7 @@ public class Analogstick
     }
 
     /// <summary>
-    /// Returns the plain distance, not its square, despite the caller's variable names.
+    /// Returns the plain distance, not its square.
     /// </summary>
     private float _DistanceFromCenter(Vector2 screenPosition)
     {

@@ -142,8 +142,8 @@ public class CalibrationScene : Scene {
 
         UnityEngine.Vector3 savePos = UIManager.Instance.UICamera.ScreenToWorldPoint(SAVE_SCREEN_POS);
         savePos.z = 0;
-        saveButtonTransform.transform.position = savePos;
-        saveButtonTransform.transform.localScale = m_scale;
+        saveButtonTransform.position = savePos;
+        saveButtonTransform.localScale = m_scale;
 
         m_controlSaveH = saveButtonTransform.GetComponent<ControlSaveButtonHandler>();
 
@@ -189,8 +189,8 @@ public class CalibrationScene : Scene {
 
         UnityEngine.Vector3 cancelPos = UIManager.Instance.UICamera.ScreenToWorldPoint(CANCEL_SCREEN_POS);
         cancelPos.z = 0;
-        cancelButtonTransform.transform.position = cancelPos;
-        cancelButtonTransform.transform.localScale = m_scale;
+        cancelButtonTransform.position = cancelPos;
+        cancelButtonTransform.localScale = m_scale;
 
         m_controlCancelH = cancelButtonTransform.GetComponent<ControlCancelButtonHandler>();
 
@@ -227,8 +227,8 @@ public class CalibrationScene : Scene {
 
         UnityEngine.Vector3 defaultPos = UIManager.Instance.UICamera.ScreenToWorldPoint(DEFAULT_SCREEN_POS);
         defaultPos.z = 0;
-        defaultTransform.transform.position = defaultPos;
-        defaultTransform.transform.localScale = m_scale;
+        defaultTransform.position = defaultPos;
+        defaultTransform.localScale = m_scale;
 
         m_controlDefaultH = defaultTransform.GetComponent<ControlDefaultButtonHandler>();
 
@@ -261,15 +261,15 @@ public class CalibrationScene : Scene {
         UnityEngine.Transform instruction1Transform = m_calibrationObj.transform.FindChild(INST1_NAME);
         if (instruction1Transform == null) {
 
-            UnityEngine.GameObject headerObj = new UnityEngine.GameObject(INST1_NAME);
-            headerObj.transform.parent = m_calibrationObj.transform;
-            instruction1Transform = headerObj.transform;
+            UnityEngine.GameObject instruction1Obj = new UnityEngine.GameObject(INST1_NAME);
+            instruction1Obj.transform.parent = m_calibrationObj.transform;
+            instruction1Transform = instruction1Obj.transform;
         }
 
         UnityEngine.Vector3 instruction1Pos = UIManager.Instance.UICamera.ScreenToWorldPoint(INST1_SCREEN_POS);
         instruction1Pos.z = 0;
-        instruction1Transform.transform.position = instruction1Pos;
-        instruction1Transform.transform.localScale = m_scale;
+        instruction1Transform.position = instruction1Pos;
+        instruction1Transform.localScale = m_scale;
     }
 
     private void _CreateInst2Banner() {
@@ -277,14 +277,14 @@ public class CalibrationScene : Scene {
         UnityEngine.Transform instruction2Transform = m_calibrationObj.transform.FindChild(INST2_NAME);
         if (instruction2Transform == null) {
 
-            UnityEngine.GameObject headerObj = new UnityEngine.GameObject(INST2_NAME);
-            headerObj.transform.parent = m_calibrationObj.transform;
-            instruction2Transform = headerObj.transform;
+            UnityEngine.GameObject instruction2Obj = new UnityEngine.GameObject(INST2_NAME);
+            instruction2Obj.transform.parent = m_calibrationObj.transform;
+            instruction2Transform = instruction2Obj.transform;
         }
 
         UnityEngine.Vector3 instruction2Pos = UIManager.Instance.UICamera.ScreenToWorldPoint(INST2_SCREEN_POS);
         instruction2Pos.z = 0;
-        instruction2Transform.transform.position = instruction2Pos;
-        instruction2Transform.transform.localScale = m_scale;
+        instruction2Transform.position = instruction2Pos;
+        instruction2Transform.localScale = m_scale;
     }
 }

@@ -27,7 +27,7 @@ public class CreditsScene : Scene
     private SceneState m_sceneState;
 
     private Vector3 m_scale = Vector3.zero;
-    private float m_toMultiply;
+    private float m_fadeSlope;
     private float m_creditsTimer = 0;
     private float m_speedMultiplier = 1;
 
@@ -167,7 +167,7 @@ public class CreditsScene : Scene
         m_creditsText.position = _GetUIWorldPosition(new Vector2(Screen.width * 0.5f, 0));
         // Alpha slope across the fade band; on a 1000-pixel screen this is 1/100, so a line at y =
         // 550 gets 6 - 5.5 = 0.5.
-        m_toMultiply = 1f / (Screen.height * 0.1f);
+        m_fadeSlope = 1f / (Screen.height * 0.1f);
         m_speedMultiplier = 1;
         m_creditsHeader = m_creditsText.FindChild("Credits/Credits");
         m_creditsFooter = m_creditsText.FindChild("Credits/Special Thanks");
@@ -211,7 +211,7 @@ public class CreditsScene : Scene
 
         if (value < Screen.height * 0.6f)
         {
-            temp.a = 6f - value * m_toMultiply;
+            temp.a = 6f - value * m_fadeSlope;
         }
         else
         {
@@ -298,40 +298,40 @@ public class CreditsScene : Scene
 
     private void _CreateCreditsLabel()
     {
-        Transform labelObj = m_creditsObj.transform.FindChild(CREDITS_LABEL_NAME);
+        Transform labelTransform = m_creditsObj.transform.FindChild(CREDITS_LABEL_NAME);
 
-        if (labelObj == null)
+        if (labelTransform == null)
             return;
 
         Vector3 pos = UIManager.Instance.UICamera.ScreenToWorldPoint(CREDITS_LABEL_POS);
         pos.z = 0;
-        labelObj.transform.position = pos;
-        labelObj.transform.localScale = m_scale;
+        labelTransform.position = pos;
+        labelTransform.localScale = m_scale;
     }
 
     private void _CreateBackButton()
     {
-        Transform obj = m_creditsObj.transform.FindChild(BACK_BUTTON_NAME);
+        Transform backButtonTransform = m_creditsObj.transform.FindChild(BACK_BUTTON_NAME);
 
         // A bare object is created when the prefab lacks the button; the handler below is then
         // added to it.
-        if (obj == null)
+        if (backButtonTransform == null)
         {
-            GameObject button_obj = new GameObject(BACK_BUTTON_NAME);
+            GameObject backButtonObj = new GameObject(BACK_BUTTON_NAME);
 
-            button_obj.transform.parent = m_creditsObj.transform;
-            obj = button_obj.transform;
+            backButtonObj.transform.parent = m_creditsObj.transform;
+            backButtonTransform = backButtonObj.transform;
         }
 
         Vector3 pos = UIManager.Instance.UICamera.ScreenToWorldPoint(BACK_SCREEN_POS);
         pos.z = 0;
-        obj.transform.position = pos;
-        obj.transform.localScale = m_scale;
+        backButtonTransform.position = pos;
+        backButtonTransform.localScale = m_scale;
 
-        m_backButtonHandler = obj.GetComponent<BackButtonHandler>();
+        m_backButtonHandler = backButtonTransform.GetComponent<BackButtonHandler>();
 
         if (m_backButtonHandler == null)
-            m_backButtonHandler = obj.gameObject.AddComponent<BackButtonHandler>();
+            m_backButtonHandler = backButtonTransform.gameObject.AddComponent<BackButtonHandler>();
 
         m_backButtonHandler.Initialize();
         // Initialize has added a TapButton to the object if it had none.

@@ -113,23 +113,23 @@ public class DataManager : Manager
 
     public void Save()
     {
-        _SaveData(SaveDirectory);
+        _SaveData(SavePath);
     }
 
     public void Load()
     {
-        _LoadData(SaveDirectory);
+        _LoadData(SavePath);
     }
 
-    private bool _SaveData(string fileDir)
+    private bool _SaveData(string filePath)
     {
-        if (ValidateDirectoryFolder(fileDir, s_fileName))
+        if (ValidateDirectoryFolder(filePath, s_fileName))
         {
             try
             {
                 // FileMode.Create truncates any existing file, so a failed write leaves a partial
                 // file.
-                using (FileStream fs = File.Open(fileDir, FileMode.Create))
+                using (FileStream fs = File.Open(filePath, FileMode.Create))
                 {
                     using (BinaryWriter bs = new BinaryWriter(fs))
                     {
@@ -149,15 +149,15 @@ public class DataManager : Manager
         return false;
     }
 
-    private bool _LoadData(string fileDir)
+    private bool _LoadData(string filePath)
     {
         // Loading when no file exists throws inside the try and returns false, keeping the
         // defaults.
-        if (ValidateDirectoryFolder(fileDir, s_fileName))
+        if (ValidateDirectoryFolder(filePath, s_fileName))
         {
             try
             {
-                using (FileStream fs = File.Open(fileDir, FileMode.Open))
+                using (FileStream fs = File.Open(filePath, FileMode.Open))
                 {
                     using (BinaryReader br = new BinaryReader(fs))
                     {
@@ -181,12 +181,11 @@ public class DataManager : Manager
     /// Always returns true; when the file is missing it creates the folder, found by cutting
     /// fileName off the end of the path.
     /// </summary>
-    public bool ValidateDirectoryFolder(string fileDir, string fileName)
+    public bool ValidateDirectoryFolder(string filePath, string fileName)
     {
-        if (!File.Exists(fileDir))
+        if (!File.Exists(filePath))
         {
-            string folderDir = string.Empty;
-            folderDir = fileDir.Remove(fileDir.Length - fileName.Length);
+            string folderDir = filePath.Remove(filePath.Length - fileName.Length);
 
             if (!Directory.Exists(folderDir))
             {
@@ -204,11 +203,11 @@ public class DataManager : Manager
     }
 
     /// <summary>
-    /// True when no save file exists at SaveDirectory.
+    /// True when no save file exists at SavePath.
     /// </summary>
     public bool CheckIfNewGame()
     {
-        if (!File.Exists(SaveDirectory))
+        if (!File.Exists(SavePath))
         {
             return true;
         }
@@ -219,7 +218,7 @@ public class DataManager : Manager
     /// <summary>
     /// Returns the path where our save data is located
     /// </summary>
-    public string SaveDirectory
+    public string SavePath
     {
         get
         {

@@ -268,22 +268,22 @@ public class DebugGUINode : IDisposable
                     }
 
                     value = GUI.TextField(itemRect, value);
-                    float j;
+                    float floatVal;
                     // Unparsable text keeps the previous value, then the result is clamped into
                     // [FloatMin, FloatMax].
-                    if (!float.TryParse(value, out j))
+                    if (!float.TryParse(value, out floatVal))
                     {
-                        j = m_itemList[i].FloatValue;
+                        floatVal = m_itemList[i].FloatValue;
                     }
-                    if (j > m_itemList[i].FloatMax)
+                    if (floatVal > m_itemList[i].FloatMax)
                     {
-                        j = m_itemList[i].FloatMax;
+                        floatVal = m_itemList[i].FloatMax;
                     }
-                    else if (j < m_itemList[i].FloatMin)
+                    else if (floatVal < m_itemList[i].FloatMin)
                     {
-                        j = m_itemList[i].FloatMin;
+                        floatVal = m_itemList[i].FloatMin;
                     }
-                    m_itemList[i].FloatValue = j;
+                    m_itemList[i].FloatValue = floatVal;
                     break;
             }
             

@@ -51,8 +51,8 @@ public class FBParam
         // scoreText is inserted as given, so its formatting is up to the caller.
         m_linkName = string.Format(linkNameFmt, scoreText);
         m_linkCaption = message;
-        m_linkDescription = linkDescriptionFmt;
-        m_picUrl = linkPicFmt;
+        m_linkDescription = linkDescription;
+        m_picUrl = linkPicUrl;
         m_mediaSource = string.Empty;
         m_actionName = string.Empty;
         m_actionLink = string.Empty;
@@ -61,8 +61,8 @@ public class FBParam
 
 
     readonly string linkNameFmt = "I survived for {0} in Scurry Hurry!";
-    readonly string linkDescriptionFmt = "Check out Scurry Hurry and see how long you can keep the wheels spinning!";
-    readonly string linkPicFmt = "http://game-studio.example/scurryhurry/facebook.png";
+    readonly string linkDescription = "Check out Scurry Hurry and see how long you can keep the wheels spinning!";
+    readonly string linkPicUrl = "http://game-studio.example/scurryhurry/facebook.png";
 
     public string UserId
     {

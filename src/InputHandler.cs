@@ -175,8 +175,8 @@ public class InputHandler : MonoBehaviour
     #region Private
     Vector2 _NormalizeScreenDim(Vector3 mousePos)
     {
-        float xPos = (float)mousePos.x / (float)Screen.width;
-        float yPos = (float)mousePos.y / (float)Screen.height;
+        float xPos = mousePos.x / Screen.width;
+        float yPos = mousePos.y / Screen.height;
 
         return new Vector2(xPos, yPos);
     }

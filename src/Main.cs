@@ -20,7 +20,7 @@ public class Main : Manager
     const float IDEAL_WIDTH = 1280.0f;
     const float IDEAL_HEIGHT = 800.0f;
     const string DATA_MANAGER_NAME = "DataManager";
-    const string WHEEL_OBJ_PATH = "Wheels";
+    const string WHEEL_OBJ_NAME = "Wheels";
     const string BG_OBJ_PATH = "Wheels/Root/background";
     const string SCENE_MANAGER_NAME = "SceneManager";
     const string RESOURCE_MANAGER_NAME = "ResourceManager";
@@ -210,8 +210,7 @@ public class Main : Manager
 
     void _CreateDataManager()
     {
-        // The result is used without a null check, so a failed cast throws here.
-        DataManager manager = ResourceLib.CreateManager<DataManager>(ref m_dataManagerObj, DATA_MANAGER_NAME) as DataManager;
+        DataManager manager = ResourceLib.CreateManager<DataManager>(ref m_dataManagerObj, DATA_MANAGER_NAME);
         manager.Initialize();
         manager.Load();
         AddUnit(manager);
@@ -220,33 +219,33 @@ public class Main : Manager
     void _CreateBackground()
     {
         GameObject wheels = Instantiate(ResourceManager.GetPrefab(PrefabID.GameWheel)) as GameObject;
-        wheels.name = WHEEL_OBJ_PATH;
+        wheels.name = WHEEL_OBJ_NAME;
     }
 
     void _CreateSceneManager()
     {
-        Manager manager = ResourceLib.CreateManager<SceneManager>(ref m_sceneManagerObj, SCENE_MANAGER_NAME) as Manager;
+        Manager manager = ResourceLib.CreateManager<SceneManager>(ref m_sceneManagerObj, SCENE_MANAGER_NAME);
         manager.Initialize();
         AddUnit(manager);
     }
 
     void _CreateResourceManager()
     {
-        Manager manager = ResourceLib.CreateManager<ResourceManager>(ref m_resourceManagerObj, RESOURCE_MANAGER_NAME) as Manager;
+        Manager manager = ResourceLib.CreateManager<ResourceManager>(ref m_resourceManagerObj, RESOURCE_MANAGER_NAME);
         manager.Initialize();
         AddUnit(manager);
     }
 
     void _CreatePersistentManager()
     {
-        Manager manager = ResourceLib.CreateManager<PersistentManager>(ref m_persistentManagerObj, PERSISTENT_MANAGER_NAME) as Manager;
+        Manager manager = ResourceLib.CreateManager<PersistentManager>(ref m_persistentManagerObj, PERSISTENT_MANAGER_NAME);
         manager.Initialize();
         AddUnit(manager);
     }
 
     void _CreateHamManager()
     {
-        Manager manager = ResourceLib.CreateManager<HamsterManager>(ref m_hamManagerObj, HAM_MANAGER_NAME) as Manager;
+        Manager manager = ResourceLib.CreateManager<HamsterManager>(ref m_hamManagerObj, HAM_MANAGER_NAME);
         manager.Initialize();
         AddUnit(manager);
     }

@@ -209,8 +209,6 @@ public class SocialManager : Manager
 	{
 		// 100 marks the achievement as unlocked, since Google Play Games takes only 0 or 100.
 		Social.ReportProgress(SocialData.ToKey(type), 100, (bool success) => {
-			if (success) {
-			}
 		});
 	}
 
@@ -223,8 +221,6 @@ public class SocialManager : Manager
 	{
 		// A progress of 0 reveals a hidden achievement without unlocking it.
 		Social.ReportProgress(SocialData.ToKey(type), 0.0f, (bool success) => {
-			if (success) {
-			}
 		});
 	}
 }

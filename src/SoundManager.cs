@@ -102,7 +102,7 @@ public class SoundManager : Manager
 	/// <param name="timeToStart">Time to start.</param>
 	public InGameSoundObject PlayLoopSound(GameSoundName soundName, float timeToStart = 0)
 	{
-		SoundFile soundFile = SoundNameToSoundID(soundName);
+		SoundFile soundFile = SoundNameToSoundFile(soundName);
 		
 		// BGM-type sounds are refused here, so they only go through PlayBGM and its single slot.
 		if (soundFile.SoundType != (int)SoundBase.SoundType.BGM) {
@@ -122,7 +122,7 @@ public class SoundManager : Manager
 	/// <param name="timeToStart">Time to start.</param>
 	public InGameSoundObject PlaySoundOnce(GameSoundName soundName, float timeToStart = 0)
 	{
-		SoundFile soundFile = SoundNameToSoundID(soundName);
+		SoundFile soundFile = SoundNameToSoundFile(soundName);
 		
 		if (soundFile.SoundType != (int)SoundBase.SoundType.BGM) {
 			return SoundBase.Instance.CreateSoundObject((int)soundName, SoundBase.SoundPlayMode.ONESHOT, timeToStart);
@@ -154,7 +154,7 @@ public class SoundManager : Manager
 		}
 		
 		GameObject BGM = null;
-		SoundFile soundFile = SoundNameToSoundID(soundName);
+		SoundFile soundFile = SoundNameToSoundFile(soundName);
 		
 		if (soundFile.SoundType == (int)SoundBase.SoundType.BGM) {
 			BGM = SoundBase.Instance.CreateBgmObject((int)soundName, SoundBase.SoundPlayMode.BGM, timeToStart, isLooping);
@@ -237,11 +237,11 @@ public class SoundManager : Manager
 	}
 
 	/// <summary>
-	/// Converts the sound name to sound I.
+	/// Converts the sound name to its sound file.
 	/// </summary>
-	/// <returns>The sound I.</returns>
+	/// <returns>The sound file.</returns>
 	/// <param name="soundName">Sound name.</param>
-	public SoundFile SoundNameToSoundID(GameSoundName soundName)
+	public SoundFile SoundNameToSoundFile(GameSoundName soundName)
 	{
 		// The cast index is not range-checked; a value past the array end throws.
 		return m_soundArray[(int)soundName];

@@ -228,7 +228,6 @@ public class SplashScene : Scene
 			// starting sprite.
 			m_frameIndex = (m_frameIndex + 1) % NUM_FRAMES;
 			m_splashRdr.sprite = m_splashSprites[m_frameIndex];
-			return;
 		}
 	}
 
