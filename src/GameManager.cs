@@ -19,7 +19,7 @@ public class GameManager : Manager
   // The amount of seconds between indicator changes
   private const int CHANGE_INCREMENT          = 2;
   // HP penalty per second when the input is wrong
-  private const float SCORE_PENALTY           = 0.2f;
+  private const float HP_PENALTY              = 0.2f;
   // How long to wait before you lose life
   private const float HP_DECREASE_DELAY       = 0.7f;
   // Puts an ad every x games
@@ -55,7 +55,7 @@ public class GameManager : Manager
   // Tutorial
   private Transform m_tutorialText            = null;
   // High score of beating the record
-  GameObject m_highScore                      = null;
+  GameObject m_highScoreRoot                  = null;
   #endregion TUTORIAL
 
   #region RESULTS
@@ -128,7 +128,7 @@ public class GameManager : Manager
   private float       m_timePassed            = 0f;
   private Analogstick.RotationDirection m_leftIndicatorDirection = Analogstick.RotationDirection.NONE;
   private Analogstick.RotationDirection m_rightIndicatorDirection = Analogstick.RotationDirection.NONE;
-  private int         m_changeInt             = 0;
+  private int         m_nextChangeTime        = 0;
   private float       m_timeAfterChange       = 0f;
   #endregion SCORE
 
@@ -259,16 +259,12 @@ public class GameManager : Manager
     
     _InitializeScenePrefab();
     _InitializeWheels();
-    _InitalizeScore();
+    _InitializeScore();
     _InitializeResults();
 
     if ( DataManager.Instance != null && DataManager.Instance.IsTutorialEnabled == true )
     {
       _InitializeTutorial();
-    }
-    else
-    {
-      ;
     }
 
     SoundManager.Instance.StopBGM();
@@ -370,9 +366,6 @@ public class GameManager : Manager
             m_countdownRoot.gameObject.SetActive(false);
             _StartGame();
           }
-          else
-          {
-          }
 
           _AnimateCountDown( dt );
           break;
@@ -402,9 +395,6 @@ public class GameManager : Manager
           {
             m_currentState = GameManager.State.PAUSED;
           }
-          else
-          {
-          }
           break;
         }
       // It returns instead of breaking so that nothing else runs while paused. The wheels, time,
@@ -418,9 +408,6 @@ public class GameManager : Manager
           if ( _EndPauseTransition() == true )
           {
             m_currentState = GameManager.State.RUNNING;
-          }
-          else
-          {
           }
           break;
         }
@@ -443,10 +430,6 @@ public class GameManager : Manager
     if ( m_currentState == GameManager.State.RUNNING )
     {
       m_currentState = GameManager.State.START_PAUSE;
-    }
-    else
-    {
-      ;
     }
   }
 
@@ -473,10 +456,6 @@ public class GameManager : Manager
     {
       // Set to end pausing
       m_currentState = GameManager.State.END_PAUSE;
-    }
-    else
-    {
-      ;
     }
   }
   
@@ -599,7 +578,7 @@ public class GameManager : Manager
       m_tutorialRoot.localScale = new Vector3( Main.Instance.ScaleWidth, Main.Instance.ScaleHeight, 1f );
 
       m_tutorialLeftHighlight   = m_tutorialRoot.FindChild("left_indicator");
-      // The highlights copy the indicator positions, so _InitalizeScore must run before this
+      // The highlights copy the indicator positions, so _InitializeScore must run before this
       // method.
       m_tutorialLeftHighlight.position = m_leftIndicator.position;
       m_tutorialRightHighlight  = m_tutorialRoot.FindChild("right_indicator");
@@ -692,10 +671,6 @@ public class GameManager : Manager
     {
       Destroy( m_tutorialRoot.gameObject );
     }
-    else
-    {
-      ;
-    }
 
     if ( DataManager.Instance.IsBGMPlaying == true )
     {
@@ -783,7 +758,7 @@ public class GameManager : Manager
         Transform highScoreTransform = m_resultsRoot.FindChild("High Score Root");
         if ( highScoreTransform != null )
         {
-          m_highScore = highScoreTransform.gameObject;
+          m_highScoreRoot = highScoreTransform.gameObject;
         }
       }
 
@@ -855,10 +830,6 @@ public class GameManager : Manager
       button.SetStartDelegate( startDeleg );
       button.SetEndDelegate( endDeleg );
     }
-    else
-    {
-      ;
-    }
   }
 
   // On Facebook button tap
@@ -897,10 +868,6 @@ public class GameManager : Manager
     if ( FacebookManager.Instance != null )
     {
       FacebookManager.Instance.Post( m_timeMinutesText.text + m_timeText.text, m_timePassed );
-    }
-    else
-    {
-      ;
     }
   }
 
@@ -953,19 +920,11 @@ public class GameManager : Manager
     {
       m_resultsRoot.gameObject.SetActive(false);
     }
-    else
-    {
-      ;
-    }
 
     // Check if scene manager is valid
     if ( SceneManager.Instance != null )
     {
       SceneManager.Instance.NotifyExit();
-    }
-    else
-    {
-      ;
     }
   }
 
@@ -1009,10 +968,6 @@ public class GameManager : Manager
     if ( button != null )
     {
       button.OnPress();
-    }
-    else
-    {
-      ;
     }
 
     // Play sound
@@ -1104,9 +1059,6 @@ public class GameManager : Manager
         m_countdownGo.SetActive(true);
         m_countdownRenderer.gameObject.SetActive(false);
       }
-    }
-    else
-    {
     }
   }
 
@@ -1273,16 +1225,12 @@ public class GameManager : Manager
     {
       wheel.Rotate( 0f, 0f, rotateAmount );
     }
-    else
-    {
-      return;
-    }
   }
   #endregion WHEELS
   
   #region SCORE
   // Used to initialize the HP bar, time text and indicators
-  private void _InitalizeScore()
+  private void _InitializeScore()
   {
     GameObject hpBar = ResourceManager.GetPrefab( PrefabID.GameHPbar );
     if ( hpBar != null )
@@ -1332,11 +1280,11 @@ public class GameManager : Manager
         {
           m_timeText = secondText.GetComponent<TextMesh>();
 
-          MeshRenderer ms = secondText.GetComponent<MeshRenderer>();
-          if ( ms != null )
+          MeshRenderer mesh = secondText.GetComponent<MeshRenderer>();
+          if ( mesh != null )
           {
-            ms.sortingLayerName = "3-GUI";
-            ms.sortingOrder     = 30;
+            mesh.sortingLayerName = "3-GUI";
+            mesh.sortingOrder     = 30;
           }
         }
         
@@ -1347,11 +1295,11 @@ public class GameManager : Manager
         {
           m_timeMinutesText = minutesText.GetComponent<TextMesh>();
           
-          MeshRenderer ms = minutesText.GetComponent<MeshRenderer>();
-          if ( ms != null )
+          MeshRenderer mesh = minutesText.GetComponent<MeshRenderer>();
+          if ( mesh != null )
           {
-            ms.sortingLayerName = "3-GUI";
-            ms.sortingOrder     = 30;
+            mesh.sortingLayerName = "3-GUI";
+            mesh.sortingOrder     = 30;
           }
         }
       }
@@ -1438,25 +1386,25 @@ public class GameManager : Manager
     
     // Milliseconds (0–999) become hundredths by multiplying by 0.1 and rounding. Values of 995ms
     // and above round to 100, and the check below carries them into the seconds.
-    int ms = Mathf.RoundToInt( ( time.Milliseconds ) * 0.1f);
+    int hundredths = Mathf.RoundToInt( ( time.Milliseconds ) * 0.1f);
     
-    if ( ms >= 100 )
+    if ( hundredths >= 100 )
     {
-      ms -= 100;
+      hundredths -= 100;
       time += System.TimeSpan.FromSeconds( 1 );
     }
     
     // Days and hours are folded into the minutes field, so runs over an hour show, for example,
     // "61:05." instead of wrapping. D2 pads to at least two digits.
     m_timeMinutesText.text  = string.Format( "{0:D2}:{1:D2}.", time.Minutes + ((time.Hours + (time.Days * 24)) * 60), time.Seconds );
-    m_timeText.text         = string.Format( "{0:D2}", ms );
+    m_timeText.text         = string.Format( "{0:D2}", hundredths );
   }
 
   void _RandomizeIndicators()
   {
-    // Indicators change once each time the whole-second survival time reaches m_changeInt, which
+    // Indicators change once each time the whole-second survival time reaches m_nextChangeTime, which
     // is 0, 2, 4 and so on. The first change therefore happens on the first RUNNING frame.
-    if ( (int)m_timePassed >= m_changeInt )
+    if ( (int)m_timePassed >= m_nextChangeTime )
     {
       // Random.Range with int arguments excludes the upper bound, so 0, 1 and 2 are equally
       // likely: clockwise, counter-clockwise, or stop.
@@ -1505,7 +1453,7 @@ public class GameManager : Manager
 
       _ChangeIndicator( ref m_rightIndicator, m_rightIndicatorDirection );
 
-      m_changeInt += CHANGE_INCREMENT;
+      m_nextChangeTime += CHANGE_INCREMENT;
       m_timeAfterChange = 0f;
     }
   }
@@ -1645,7 +1593,7 @@ public class GameManager : Manager
       // The new record check uses the raw float time, not the rounded display value.
       if ( DataManager.Instance.HighScore < m_timePassed )
       {
-        m_highScore.SetActive(true);
+        m_highScoreRoot.SetActive(true);
         DataManager.Instance.HighScore = m_timePassed;
 
         DataManager.Instance.Save();
@@ -1663,22 +1611,22 @@ public class GameManager : Manager
         float difference = DataManager.Instance.HighScore - m_timePassed;
 
         System.TimeSpan time  = System.TimeSpan.FromSeconds( difference );
-        int ms = Mathf.RoundToInt( ( time.Milliseconds ) * 0.1f);
+        int hundredths = Mathf.RoundToInt( ( time.Milliseconds ) * 0.1f);
         // One hundredth is added so the shown gap is not below the true gap after rounding. If
         // this takes it to 100 or more, the hundred is carried into the seconds.
-        ms++; // To compensate of the out of sync
+        hundredths++; // To compensate of the out of sync
 
-        if ( ms >= 100 )
+        if ( hundredths >= 100 )
         {
-          ms -= 100;
+          hundredths -= 100;
           time += System.TimeSpan.FromSeconds( 1 );
         }
 
         string minutesText  = string.Format( "{0:D2}:{1:D2}.", time.Minutes + ((time.Hours + (time.Days * 24)) * 60), time.Seconds );
-        string secondsText  = string.Format( "{0:D2}", ms );
+        string secondsText  = string.Format( "{0:D2}", hundredths );
         m_resultsSecondText.text = "(only " + minutesText + secondsText + " to beat the high score!)";
         m_resultsScoreText.transform.localPosition = new Vector3( 0f, 27.6f, 0f );
-        m_highScore.SetActive(false);
+        m_highScoreRoot.SetActive(false);
       }
     }
       
@@ -1720,15 +1668,11 @@ public class GameManager : Manager
         {
           m_sound = SoundManager.Instance.PlayLoopSound( SoundManager.GameSoundName.Hamster_Shift );
         }
-        else
-        {
-          ;
-        }
 
         m_hpSpriteRenderer.sprite = m_redHP;
         // The drain is 0.2 of the bar's x scale per second. A full bar of 1.0 therefore empties
         // after 5s of continuous wrong input past the grace period.
-        _DecreaseHP( SCORE_PENALTY * deltaTime );
+        _DecreaseHP( HP_PENALTY * deltaTime );
       }
       else
       {
@@ -1821,7 +1765,7 @@ public class GameManager : Manager
 
     m_leftIndicatorDirection      = Analogstick.RotationDirection.NONE;
     m_rightIndicatorDirection     = Analogstick.RotationDirection.NONE;
-    m_changeInt                   = 0;
+    m_nextChangeTime              = 0;
     m_timeAfterChange             = 0f;
 
     m_hpBar.localScale            = new Vector3( 1f, 1f, 1f );

@@ -34,17 +34,17 @@ public class PhysicsLib
 			RaycastHit rayHit;
 			
 			if (Physics.Raycast (testRay, out rayHit, testVector.magnitude))
-				return new PhysicsHitStruct (rayHit.collider.transform, rayHit.point, tempVector, null);
+				return new PhysicsHitStruct (rayHit.collider.transform, rayHit.point, tempVector);
 			else
 				return new PhysicsHitStruct (null, new Vector3(), tempVector);
 		} else {
 			PhysicsHitStruct output;
 			// The layer mask is left at its default, so every queryable layer is tested.
-			RaycastHit[] rayHit = Physics.RaycastAll (testRay, testVector.magnitude);
+			RaycastHit[] rayHits = Physics.RaycastAll (testRay, testVector.magnitude);
 
 			output = new PhysicsHitStruct (null, new Vector3(), tempVector);			
 
-			foreach (RaycastHit hit in rayHit) {				
+			foreach (RaycastHit hit in rayHits) {				
 				Collider tempCollider = hit.collider;
 				
 				// The dot of two unit vectors is 1 only when they point the same way, and the test
@@ -105,11 +105,10 @@ public class PhysicsLib
 	}
 	
 	/// <summary>
-	/// Here layer is passed straight through as the layer mask, so it is read as a bitmask of
-	/// layers. A nonempty tag scans every hit on those layers for that tag. An empty tag returns
+	/// layerMask is a bitmask of layers. A nonempty tag scans every hit on those layers for that tag. An empty tag returns
 	/// the nearest hit on those layers, with no tag or motion filter.
 	/// </summary>
-	public static PhysicsHitStruct PredictiveRayCast (Collider source, Vector3 startPoint, Vector3 endPoint, int layer, string tag, Vector3 motion)
+	public static PhysicsHitStruct PredictiveRayCast (Collider source, Vector3 startPoint, Vector3 endPoint, int layerMask, string tag, Vector3 motion)
 	{
 		Ray testRay = new Ray (startPoint, (endPoint - startPoint));
 		Vector3 testVector = (endPoint - startPoint);
@@ -122,7 +121,7 @@ public class PhysicsLib
 		
 		// A null tag is not equal to string.Empty, so it takes the tag branch.
 		if (tag != string.Empty) {
-			RaycastHit[] rayHits = Physics.RaycastAll (testRay, (endPoint - startPoint).magnitude, layer);
+			RaycastHit[] rayHits = Physics.RaycastAll (testRay, (endPoint - startPoint).magnitude, layerMask);
 			// This miss result is returned whenever no hit passes both the tag and the motion
 			// tests.
 			PhysicsHitStruct output = new PhysicsHitStruct (null, new Vector3(), tempVector);
@@ -148,7 +147,7 @@ public class PhysicsLib
 			// The empty-tag path ignores motion entirely.
 			RaycastHit rayHit;
 			
-			if (Physics.Raycast (testRay, out rayHit, (endPoint - startPoint).magnitude, layer))
+			if (Physics.Raycast (testRay, out rayHit, (endPoint - startPoint).magnitude, layerMask))
 				return new PhysicsHitStruct (rayHit.collider.transform, rayHit.point, tempVector);
 			else
 				return new PhysicsHitStruct (null, new Vector3(), tempVector);
@@ -232,7 +231,7 @@ public class PhysicsLib
 	/// Generic layer and tag form. Because the tag check sits inside the loop, an empty tag drops
 	/// only the tag condition, while the T comparison and the motion test still apply.
 	/// </summary>
-	public static PhysicsHitStruct PredictiveRayCast <T> (Collider source, Vector3 startPoint, Vector3 endPoint, int layer, string tag, Vector3 motion)
+	public static PhysicsHitStruct PredictiveRayCast <T> (Collider source, Vector3 startPoint, Vector3 endPoint, int layerMask, string tag, Vector3 motion)
 	{
 		Ray testRay = new Ray (startPoint, (endPoint - startPoint));
 		Vector3 testVector = (endPoint - startPoint);
@@ -243,7 +242,7 @@ public class PhysicsLib
 		
 		Vector3 tempVector = new Vector3 (tempX, tempY, tempZ);
 		
-		RaycastHit[] rayHits =  Physics.RaycastAll (testRay, (endPoint - startPoint).magnitude, layer);
+		RaycastHit[] rayHits =  Physics.RaycastAll (testRay, (endPoint - startPoint).magnitude, layerMask);
 		
 		if (rayHits.Length > 0) {
 			for (int i = 0; i < rayHits.Length; i++) {		
@@ -253,9 +252,7 @@ public class PhysicsLib
 							Collider tempCollider = rayHits[i].collider;
 							// This is the offset from source's centre to the hit collider's
 							// centre, and the motion test uses its direction only.
-							Vector3 tempVec =  tempCollider.transform.position - source.transform.position;
-
-							if (Vector3.Dot (tempVec.normalized, motion.normalized) == 1)
+							if (Vector3.Dot ((tempCollider.transform.position - source.transform.position).normalized, motion.normalized) == 1)
 								return new PhysicsHitStruct (tempCollider.transform, rayHits[i].point, tempVector);
 						} else	
 							return new PhysicsHitStruct (rayHits[i].collider.transform, rayHits[i].point, tempVector);
@@ -264,9 +261,7 @@ public class PhysicsLib
 					if (rayHits[i].collider.GetType () == typeof(T)) {
 						if (motion != Vector3.zero) {
 							Collider tempCollider = rayHits[i].collider;
-							Vector3 tempVec =  tempCollider.transform.position - source.transform.position;
-							
-							if (Vector3.Dot (tempVec.normalized, motion.normalized) == 1)
+							if (Vector3.Dot ((tempCollider.transform.position - source.transform.position).normalized, motion.normalized) == 1)
 								return new PhysicsHitStruct (tempCollider.transform, rayHits[i].point, tempVector);
 						} else	
 							return new PhysicsHitStruct (rayHits[i].collider.transform, rayHits[i].point, tempVector);
@@ -290,9 +285,9 @@ public class PhysicsLib
 		return _MultiRayCast (startPoint, endPoint, miscPoints, (start, end) => PredictiveRayCast (source, start, end, name, Vector3.zero));
 	}
 	
-	public static PhysicsHitStruct PredictiveMultiRayCast (Collider source, Vector3 startPoint, Vector3 endPoint,Vector3 [] miscPoints, int layer, string tag)
+	public static PhysicsHitStruct PredictiveMultiRayCast (Collider source, Vector3 startPoint, Vector3 endPoint,Vector3 [] miscPoints, int layerMask, string tag)
 	{
-		return _MultiRayCast (startPoint, endPoint, miscPoints, (start, end) => PredictiveRayCast (source, start, end, layer, tag, Vector3.zero));
+		return _MultiRayCast (startPoint, endPoint, miscPoints, (start, end) => PredictiveRayCast (source, start, end, layerMask, tag, Vector3.zero));
 	}
 	
 	public static PhysicsHitStruct PredictiveMultiRayCast <T> (Collider source, Vector3 startPoint, Vector3 endPoint,Vector3 [] miscPoints)
@@ -305,9 +300,9 @@ public class PhysicsLib
 		return _MultiRayCast (startPoint, endPoint, miscPoints, (start, end) => PredictiveRayCast <T> (source, start, end, name, Vector3.zero));
 	}
 	
-	public static PhysicsHitStruct PredictiveMultiRayCast <T> (Collider source, Vector3 startPoint, Vector3 endPoint,Vector3 [] miscPoints, int layer,string tag)
+	public static PhysicsHitStruct PredictiveMultiRayCast <T> (Collider source, Vector3 startPoint, Vector3 endPoint,Vector3 [] miscPoints, int layerMask,string tag)
 	{
-		return _MultiRayCast (startPoint, endPoint, miscPoints, (start, end) => PredictiveRayCast <T> (source, start, end, layer, tag, Vector3.zero));
+		return _MultiRayCast (startPoint, endPoint, miscPoints, (start, end) => PredictiveRayCast <T> (source, start, end, layerMask, tag, Vector3.zero));
 	}
 	
 	/// <summary>
@@ -364,10 +359,10 @@ public class PhysicsLib
 	}
 	
 	/// <summary>
-	/// Backward cast on the layer mask layer. A nonempty tag returns the first hit in array order
+	/// Backward cast on the layers in layerMask. A nonempty tag returns the first hit in array order
 	/// with that tag. An empty tag returns the nearest hit on those layers.
 	/// </summary>
-	public static PhysicsHitStruct RegressiveRayCast (Collider source, Vector3 startPoint, Vector3 endPoint, int layer, string tag)
+	public static PhysicsHitStruct RegressiveRayCast (Collider source, Vector3 startPoint, Vector3 endPoint, int layerMask, string tag)
 	{
 		Ray testRay = new Ray (endPoint, startPoint - endPoint);
 		Vector3 testVector = (startPoint - endPoint);
@@ -381,7 +376,7 @@ public class PhysicsLib
 		if (tag != string.Empty) {
 			// endPoint minus startPoint has the same magnitude as testVector, so the cast length
 			// matches the other backward casts.
-			RaycastHit[] rayHits = Physics.RaycastAll (testRay, (endPoint - startPoint).magnitude, layer);
+			RaycastHit[] rayHits = Physics.RaycastAll (testRay, (endPoint - startPoint).magnitude, layerMask);
 			
 			if (rayHits.Length > 0) {
 				for (int i = 0; i < rayHits.Length; i++) {
@@ -396,7 +391,7 @@ public class PhysicsLib
 		} else {
 			RaycastHit rayHit;
 			
-			if (Physics.Raycast (testRay, out rayHit, (endPoint - startPoint).magnitude, layer))
+			if (Physics.Raycast (testRay, out rayHit, (endPoint - startPoint).magnitude, layerMask))
 				return new PhysicsHitStruct (rayHit.collider.transform, rayHit.point, tempVector);
 			else
 				return new PhysicsHitStruct (null, new Vector3(), tempVector);
@@ -464,7 +459,7 @@ public class PhysicsLib
 	/// Backward layer and tag cast. An empty tag drops only the tag condition, so the T comparison
 	/// still applies to every hit.
 	/// </summary>
-	public static PhysicsHitStruct RegressiveRayCast <T> (Collider source, Vector3 startPoint, Vector3 endPoint, int layer, string tag)
+	public static PhysicsHitStruct RegressiveRayCast <T> (Collider source, Vector3 startPoint, Vector3 endPoint, int layerMask, string tag)
 	{
 		Ray testRay = new Ray (endPoint, startPoint - endPoint);
 		Vector3 testVector = (startPoint - endPoint);
@@ -475,7 +470,7 @@ public class PhysicsLib
 		
 		Vector3 tempVector = new Vector3 (tempX, tempY, tempZ);
 		
-		RaycastHit[] rayHits = Physics.RaycastAll (testRay, (endPoint - startPoint).magnitude, layer);
+		RaycastHit[] rayHits = Physics.RaycastAll (testRay, (endPoint - startPoint).magnitude, layerMask);
 		
 		if (rayHits.Length > 0) {
 			for (int i = 0; i < rayHits.Length; i++) {
@@ -504,9 +499,9 @@ public class PhysicsLib
 		return _MultiRayCast (startPoint, endPoint, miscPoints, (start, end) => RegressiveRayCast (source, start, end, name));
 	}
 	
-	public static PhysicsHitStruct RegressiveMultiRayCast (Collider source, Vector3 startPoint, Vector3 endPoint, Vector3 [] miscPoints, int layer, string tag)
+	public static PhysicsHitStruct RegressiveMultiRayCast (Collider source, Vector3 startPoint, Vector3 endPoint, Vector3 [] miscPoints, int layerMask, string tag)
 	{
-		return _MultiRayCast (startPoint, endPoint, miscPoints, (start, end) => RegressiveRayCast (source, start, end, layer, tag));
+		return _MultiRayCast (startPoint, endPoint, miscPoints, (start, end) => RegressiveRayCast (source, start, end, layerMask, tag));
 	}
 	
 	public static PhysicsHitStruct RegressiveMultiRayCast <T> (Collider source, Vector3 startPoint, Vector3 endPoint, Vector3 [] miscPoints)
@@ -519,9 +514,9 @@ public class PhysicsLib
 		return _MultiRayCast (startPoint, endPoint, miscPoints, (start, end) => RegressiveRayCast <T> (source, start, end, name));
 	}
 	
-	public static PhysicsHitStruct RegressiveMultiRayCast <T> (Collider source, Vector3 startPoint, Vector3 endPoint, Vector3 [] miscPoints, int layer, string tag)
+	public static PhysicsHitStruct RegressiveMultiRayCast <T> (Collider source, Vector3 startPoint, Vector3 endPoint, Vector3 [] miscPoints, int layerMask, string tag)
 	{
-		return _MultiRayCast (startPoint, endPoint, miscPoints, (start, end) => RegressiveRayCast <T> (source, start, end, layer, tag));
+		return _MultiRayCast (startPoint, endPoint, miscPoints, (start, end) => RegressiveRayCast <T> (source, start, end, layerMask, tag));
 	}
 	
 	/// <summary>
@@ -574,11 +569,11 @@ public class PhysicsLib
 				return new PhysicsHitStruct (null, new Vector3(), tempVector);
 		} else {
 			PhysicsHitStruct output;
-			RaycastHit[] rayHit = Physics.SphereCastAll (testRay, radius, testVector.magnitude);
+			RaycastHit[] rayHits = Physics.SphereCastAll (testRay, radius, testVector.magnitude);
 			
 			output = new PhysicsHitStruct (null, new Vector3(), tempVector);			
 			
-			foreach (RaycastHit hit in rayHit) {				
+			foreach (RaycastHit hit in rayHits) {				
 				Collider tempCollider = hit.collider;
 				
 				// A hit point on the sphere's edge can lie off the line, but this test uses the
@@ -631,10 +626,10 @@ public class PhysicsLib
 	}
 	
 	/// <summary>
-	/// Sphere sweep on the layer mask layer. A nonempty tag filters by tag, then by motion. An
+	/// Sphere sweep on the layers in layerMask. A nonempty tag filters by tag, then by motion. An
 	/// empty tag returns the nearest hit with no tag or motion filter.
 	/// </summary>
-	public static PhysicsHitStruct PredictiveSphereCast (Collider source, Vector3 startPoint, Vector3 endPoint, float radius, int layer, string tag, Vector3 motion)
+	public static PhysicsHitStruct PredictiveSphereCast (Collider source, Vector3 startPoint, Vector3 endPoint, float radius, int layerMask, string tag, Vector3 motion)
 	{
 		Ray testRay = new Ray (startPoint, (endPoint - startPoint));
 		Vector3 testVector = (endPoint - startPoint);
@@ -646,7 +641,7 @@ public class PhysicsLib
 		Vector3 tempVector = new Vector3 (tempX, tempY, tempZ);
 		
 		if (tag != string.Empty) {
-			RaycastHit[] rayHits = Physics.SphereCastAll (testRay, radius, (endPoint - startPoint).magnitude, layer);
+			RaycastHit[] rayHits = Physics.SphereCastAll (testRay, radius, (endPoint - startPoint).magnitude, layerMask);
 			
 			if (rayHits.Length > 0) {
 				for (int i = 0; i < rayHits.Length; i++) {
@@ -668,7 +663,7 @@ public class PhysicsLib
 		} else {
 			RaycastHit rayHit;
 			
-			if (Physics.SphereCast (testRay, radius, out rayHit, (endPoint - startPoint).magnitude, layer))
+			if (Physics.SphereCast (testRay, radius, out rayHit, (endPoint - startPoint).magnitude, layerMask))
 				return new PhysicsHitStruct (rayHit.collider.transform, rayHit.point, tempVector);
 			else
 				return new PhysicsHitStruct (null, new Vector3(), tempVector);
@@ -752,7 +747,7 @@ public class PhysicsLib
 	/// and motion is not consulted. With an empty tag, the collider type T and the motion test both
 	/// apply.
 	/// </summary>
-	public static PhysicsHitStruct PredictiveSphereCast <T> (Collider source, Vector3 startPoint, Vector3 endPoint, float radius, int layer, string tag, Vector3 motion)
+	public static PhysicsHitStruct PredictiveSphereCast <T> (Collider source, Vector3 startPoint, Vector3 endPoint, float radius, int layerMask, string tag, Vector3 motion)
 	{
 		Ray testRay = new Ray (startPoint, endPoint - startPoint);
 		Vector3 testVector = (endPoint - startPoint);
@@ -763,7 +758,7 @@ public class PhysicsLib
 		
 		Vector3 tempVector = new Vector3 (tempX, tempY, tempZ);
 		
-		RaycastHit[] rayHits = Physics.SphereCastAll (testRay, radius, (endPoint - startPoint).magnitude, layer);
+		RaycastHit[] rayHits = Physics.SphereCastAll (testRay, radius, (endPoint - startPoint).magnitude, layerMask);
 		
 		if (rayHits.Length > 0) {
 			for (int i = 0; i < rayHits.Length; i++) {
@@ -841,10 +836,10 @@ public class PhysicsLib
 	}
 	
 	/// <summary>
-	/// Backward sphere sweep on the layer mask layer. A nonempty tag returns the first tagged hit
+	/// Backward sphere sweep on the layers in layerMask. A nonempty tag returns the first tagged hit
 	/// in array order. An empty tag returns the nearest hit.
 	/// </summary>
-	public static PhysicsHitStruct RegressiveSphereCast (Collider source, Vector3 startPoint, Vector3 endPoint, float radius, int layer, string tag)
+	public static PhysicsHitStruct RegressiveSphereCast (Collider source, Vector3 startPoint, Vector3 endPoint, float radius, int layerMask, string tag)
 	{
 		Ray testRay = new Ray (endPoint, startPoint - endPoint);
 		Vector3 testVector = (startPoint - endPoint);
@@ -856,7 +851,7 @@ public class PhysicsLib
 		Vector3 tempVector = new Vector3 (tempX, tempY, tempZ);
 		
 		if (tag != string.Empty) {
-			RaycastHit[] rayHits = Physics.SphereCastAll (testRay, radius, (endPoint - startPoint).magnitude, layer);
+			RaycastHit[] rayHits = Physics.SphereCastAll (testRay, radius, (endPoint - startPoint).magnitude, layerMask);
 			
 			if (rayHits.Length > 0) {
 				for (int i = 0; i < rayHits.Length; i++) {
@@ -871,7 +866,7 @@ public class PhysicsLib
 		} else {
 			RaycastHit rayHit;
 			
-			if (Physics.SphereCast (testRay, radius, out rayHit, (endPoint - startPoint).magnitude, layer))
+			if (Physics.SphereCast (testRay, radius, out rayHit, (endPoint - startPoint).magnitude, layerMask))
 				return new PhysicsHitStruct (rayHit.collider.transform, rayHit.point, tempVector);
 			else
 				return new PhysicsHitStruct (null, new Vector3(), tempVector);
@@ -936,10 +931,10 @@ public class PhysicsLib
 	}
 	
 	/// <summary>
-	/// Backward sphere sweep on the layer mask layer. The collider type must be exactly T, and the
+	/// Backward sphere sweep on the layers in layerMask. The collider type must be exactly T, and the
 	/// tag must also match when one is given.
 	/// </summary>
-	public static PhysicsHitStruct RegressiveSphereCast <T> (Collider source, Vector3 startPoint, Vector3 endPoint, float radius, int layer, string tag)
+	public static PhysicsHitStruct RegressiveSphereCast <T> (Collider source, Vector3 startPoint, Vector3 endPoint, float radius, int layerMask, string tag)
 	{
 		Ray testRay = new Ray (endPoint, startPoint - endPoint);
 		Vector3 testVector = (startPoint - endPoint);
@@ -950,7 +945,7 @@ public class PhysicsLib
 		
 		Vector3 tempVector = new Vector3 (tempX, tempY, tempZ);
 		
-		RaycastHit[] rayHits = Physics.SphereCastAll (testRay, radius, (endPoint - startPoint).magnitude, layer);
+		RaycastHit[] rayHits = Physics.SphereCastAll (testRay, radius, (endPoint - startPoint).magnitude, layerMask);
 		
 		if (rayHits.Length > 0) {
 			for (int i = 0; i < rayHits.Length; i++) {
@@ -993,11 +988,11 @@ public class PhysicsLib
 				return new PhysicsHitStruct (null, new Vector3(), tempVector);
 		} else {
 			PhysicsHitStruct output;
-			RaycastHit[] rayHit = Physics.CapsuleCastAll (circle1, circle2, radius, testRay.direction, testVector.magnitude);
+			RaycastHit[] rayHits = Physics.CapsuleCastAll (circle1, circle2, radius, testRay.direction, testVector.magnitude);
 			
 			output = new PhysicsHitStruct (null, new Vector3(), tempVector);			
 			
-			foreach (RaycastHit hit in rayHit) {				
+			foreach (RaycastHit hit in rayHits) {				
 				Collider tempCollider = hit.collider;
 				
 				if (Vector3.Dot ((tempCollider.transform.position - source.transform.position).normalized, motion.normalized) == 1) {
@@ -1048,10 +1043,10 @@ public class PhysicsLib
 	}
 	
 	/// <summary>
-	/// Capsule sweep on the layer mask layer. A nonempty tag filters by tag and then by motion; an
+	/// Capsule sweep on the layers in layerMask. A nonempty tag filters by tag and then by motion; an
 	/// empty tag takes the nearest hit.
 	/// </summary>
-	public static PhysicsHitStruct PredictiveCapsuleCast (Collider source, Vector3 startPoint, Vector3 endPoint, float radius, int layer, string tag, Vector3 circle1, Vector3 circle2, Vector3 motion)
+	public static PhysicsHitStruct PredictiveCapsuleCast (Collider source, Vector3 startPoint, Vector3 endPoint, float radius, int layerMask, string tag, Vector3 circle1, Vector3 circle2, Vector3 motion)
 	{
 		Ray testRay = new Ray (startPoint, (endPoint - startPoint));
 		Vector3 testVector = (endPoint - startPoint);
@@ -1063,7 +1058,7 @@ public class PhysicsLib
 		Vector3 tempVector = new Vector3 (tempX, tempY, tempZ);
 		
 		if (tag != string.Empty) {
-			RaycastHit[] rayHits = Physics.CapsuleCastAll (circle1, circle2, radius, testRay.direction, (endPoint - startPoint).magnitude, layer);
+			RaycastHit[] rayHits = Physics.CapsuleCastAll (circle1, circle2, radius, testRay.direction, (endPoint - startPoint).magnitude, layerMask);
 			
 			if (rayHits.Length > 0) {
 				for (int i = 0; i < rayHits.Length; i++) {
@@ -1085,7 +1080,7 @@ public class PhysicsLib
 		} else {
 			RaycastHit rayHit;
 			
-			if (Physics.CapsuleCast (circle1, circle2, radius, testRay.direction, out rayHit, (endPoint - startPoint).magnitude, layer))
+			if (Physics.CapsuleCast (circle1, circle2, radius, testRay.direction, out rayHit, (endPoint - startPoint).magnitude, layerMask))
 				return new PhysicsHitStruct (rayHit.collider.transform, rayHit.point, tempVector);
 			else
 				return new PhysicsHitStruct (null, new Vector3(), tempVector);
@@ -1165,10 +1160,10 @@ public class PhysicsLib
 	}
 	
 	/// <summary>
-	/// Generic capsule sweep on the layer mask layer. Both branches apply the collider type T and
+	/// Generic capsule sweep on the layers in layerMask. Both branches apply the collider type T and
 	/// the motion test, and the tag is checked only when it is nonempty.
 	/// </summary>
-	public static PhysicsHitStruct PredictiveCapsuleCast <T> (Collider source, Vector3 startPoint, Vector3 endPoint, float radius, int layer, string tag, Vector3 circle1, Vector3 circle2, Vector3 motion)
+	public static PhysicsHitStruct PredictiveCapsuleCast <T> (Collider source, Vector3 startPoint, Vector3 endPoint, float radius, int layerMask, string tag, Vector3 circle1, Vector3 circle2, Vector3 motion)
 	{
 		Ray testRay = new Ray (startPoint, endPoint - startPoint);
 		Vector3 testVector = (endPoint - startPoint);
@@ -1179,7 +1174,7 @@ public class PhysicsLib
 		
 		Vector3 tempVector = new Vector3 (tempX, tempY, tempZ);
 		
-		RaycastHit[] rayHits = Physics.CapsuleCastAll (circle1, circle2, radius, testRay.direction, (endPoint - startPoint).magnitude, layer);
+		RaycastHit[] rayHits = Physics.CapsuleCastAll (circle1, circle2, radius, testRay.direction, (endPoint - startPoint).magnitude, layerMask);
 		
 		if (rayHits.Length > 0) {
 			for (int i = 0; i < rayHits.Length; i++) {
@@ -1264,10 +1259,10 @@ public class PhysicsLib
 	}
 	
 	/// <summary>
-	/// Backward capsule sweep on the layer mask layer. A nonempty tag returns the first tagged hit
+	/// Backward capsule sweep on the layers in layerMask. A nonempty tag returns the first tagged hit
 	/// in array order; an empty tag takes the nearest hit.
 	/// </summary>
-	public static PhysicsHitStruct RegressiveCapsuleCast (Collider source, Vector3 startPoint, Vector3 endPoint, float radius, int layer, string tag, Vector3 circle1, Vector3 circle2)
+	public static PhysicsHitStruct RegressiveCapsuleCast (Collider source, Vector3 startPoint, Vector3 endPoint, float radius, int layerMask, string tag, Vector3 circle1, Vector3 circle2)
 	{
 		Ray testRay = new Ray (endPoint, startPoint - endPoint);
 		Vector3 testVector = (startPoint - endPoint);
@@ -1279,7 +1274,7 @@ public class PhysicsLib
 		Vector3 tempVector = new Vector3 (tempX, tempY, tempZ);
 		
 		if (tag != string.Empty) {
-			RaycastHit[] rayHits = Physics.CapsuleCastAll (circle1, circle2, radius, testRay.direction, (endPoint - startPoint).magnitude, layer);
+			RaycastHit[] rayHits = Physics.CapsuleCastAll (circle1, circle2, radius, testRay.direction, (endPoint - startPoint).magnitude, layerMask);
 			
 			if (rayHits.Length > 0) {
 				for (int i = 0; i < rayHits.Length; i++) {
@@ -1294,7 +1289,7 @@ public class PhysicsLib
 		} else {
 			RaycastHit rayHit;
 			
-			if (Physics.CapsuleCast (circle1, circle2, radius, testRay.direction, out rayHit, (endPoint - startPoint).magnitude, layer))
+			if (Physics.CapsuleCast (circle1, circle2, radius, testRay.direction, out rayHit, (endPoint - startPoint).magnitude, layerMask))
 				return new PhysicsHitStruct (rayHit.collider.transform, rayHit.point, tempVector);
 			else
 				return new PhysicsHitStruct (null, new Vector3(), tempVector);
@@ -1359,10 +1354,10 @@ public class PhysicsLib
 	}
 	
 	/// <summary>
-	/// Backward capsule sweep on the layer mask layer. The collider type must be exactly T, and the
+	/// Backward capsule sweep on the layers in layerMask. The collider type must be exactly T, and the
 	/// tag must also match when one is given.
 	/// </summary>
-	public static PhysicsHitStruct RegressiveCapsuleCast <T> (Collider source, Vector3 startPoint, Vector3 endPoint, float radius, int layer, string tag, Vector3 circle1, Vector3 circle2)
+	public static PhysicsHitStruct RegressiveCapsuleCast <T> (Collider source, Vector3 startPoint, Vector3 endPoint, float radius, int layerMask, string tag, Vector3 circle1, Vector3 circle2)
 	{
 		Ray testRay = new Ray (endPoint, startPoint - endPoint);
 		Vector3 testVector = (startPoint - endPoint);
@@ -1373,7 +1368,7 @@ public class PhysicsLib
 		
 		Vector3 tempVector = new Vector3 (tempX, tempY, tempZ);
 		
-		RaycastHit[] rayHits = Physics.CapsuleCastAll (circle1, circle2, radius, testRay.direction, (endPoint - startPoint).magnitude, layer);
+		RaycastHit[] rayHits = Physics.CapsuleCastAll (circle1, circle2, radius, testRay.direction, (endPoint - startPoint).magnitude, layerMask);
 		
 		if (rayHits.Length > 0) {
 			for (int i = 0; i < rayHits.Length; i++) {

@@ -100,10 +100,10 @@ public class GameRulesTests
             harness.Release();
             _Field(game, "m_timePassed", 1.9f);
             _Call(game, "_RandomizeIndicators");
-            Assert.Equal(2, _Field(game, "m_changeInt"));
+            Assert.Equal(2, _Field(game, "m_nextChangeTime"));
             _Field(game, "m_timePassed", 2f);
             _Call(game, "_RandomizeIndicators");
-            Assert.Equal(4, _Field(game, "m_changeInt"));
+            Assert.Equal(4, _Field(game, "m_nextChangeTime"));
             Assert.Equal(0f, _Field(game, "m_timeAfterChange"));
 
             Transform life = harness.Find("Life").transform;
