@@ -22,9 +22,9 @@ public class CalibrationScene : Scene {
 
     private UnityEngine.GameObject m_calibrationObj;
 
-    private ControlSaveButtonHandler m_controlSaveH;
-    private ControlCancelButtonHandler m_controlCancelH;
-    private ControlDefaultButtonHandler m_controlDefaultH;
+    private ControlSaveButtonHandler m_controlSaveHandler;
+    private ControlCancelButtonHandler m_controlCancelHandler;
+    private ControlDefaultButtonHandler m_controlDefaultHandler;
 
     private SceneState m_sceneState;
 
@@ -118,11 +118,11 @@ public class CalibrationScene : Scene {
         // Nothing responds while the curtains move. Escape acts the same as Cancel.
         if(CurtainManager.Instance.IsAnimating) return;
 
-        m_controlSaveH.UpdateHandler(dt);
+        m_controlSaveHandler.UpdateHandler(dt);
 
-        m_controlCancelH.UpdateHandler(dt);
+        m_controlCancelHandler.UpdateHandler(dt);
 
-        m_controlDefaultH.UpdateHandler(dt);
+        m_controlDefaultHandler.UpdateHandler(dt);
 
         if (UnityEngine.Input.GetKeyDown(UnityEngine.KeyCode.Escape))
         {
@@ -145,15 +145,15 @@ public class CalibrationScene : Scene {
         saveButtonTransform.position = savePos;
         saveButtonTransform.localScale = m_scale;
 
-        m_controlSaveH = saveButtonTransform.GetComponent<ControlSaveButtonHandler>();
+        m_controlSaveHandler = saveButtonTransform.GetComponent<ControlSaveButtonHandler>();
 
-        if (m_controlSaveH == null) {
-            m_controlSaveH = saveButtonTransform.gameObject.AddComponent<ControlSaveButtonHandler>();
+        if (m_controlSaveHandler == null) {
+            m_controlSaveHandler = saveButtonTransform.gameObject.AddComponent<ControlSaveButtonHandler>();
         }
 
-        m_controlSaveH.Initialize();
+        m_controlSaveHandler.Initialize();
 
-        m_controlSaveH.GetComponent<TapButton>().SetEndDelegate(_CloseSceneSave);
+        m_controlSaveHandler.GetComponent<TapButton>().SetEndDelegate(_CloseSceneSave);
     }
 
     /// <summary>
@@ -192,15 +192,15 @@ public class CalibrationScene : Scene {
         cancelButtonTransform.position = cancelPos;
         cancelButtonTransform.localScale = m_scale;
 
-        m_controlCancelH = cancelButtonTransform.GetComponent<ControlCancelButtonHandler>();
+        m_controlCancelHandler = cancelButtonTransform.GetComponent<ControlCancelButtonHandler>();
 
-        if (m_controlCancelH == null) {
-            m_controlCancelH = cancelButtonTransform.gameObject.AddComponent<ControlCancelButtonHandler>();
+        if (m_controlCancelHandler == null) {
+            m_controlCancelHandler = cancelButtonTransform.gameObject.AddComponent<ControlCancelButtonHandler>();
         }
 
-        m_controlCancelH.Initialize();
+        m_controlCancelHandler.Initialize();
 
-        m_controlCancelH.GetComponent<TapButton>().SetEndDelegate(_CloseSceneCancel);
+        m_controlCancelHandler.GetComponent<TapButton>().SetEndDelegate(_CloseSceneCancel);
     }
 
     /// <summary>
@@ -230,14 +230,14 @@ public class CalibrationScene : Scene {
         defaultTransform.position = defaultPos;
         defaultTransform.localScale = m_scale;
 
-        m_controlDefaultH = defaultTransform.GetComponent<ControlDefaultButtonHandler>();
+        m_controlDefaultHandler = defaultTransform.GetComponent<ControlDefaultButtonHandler>();
 
-        if (m_controlDefaultH == null) {
-            m_controlDefaultH = defaultTransform.gameObject.AddComponent<ControlDefaultButtonHandler>();
+        if (m_controlDefaultHandler == null) {
+            m_controlDefaultHandler = defaultTransform.gameObject.AddComponent<ControlDefaultButtonHandler>();
         }
 
         // No end delegate is attached to the default button here.
-        m_controlDefaultH.Initialize();
+        m_controlDefaultHandler.Initialize();
     }
 
     private void _CreateHeaderBanner() {
